@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class Singleton<T> : MonoBehaviour
+			where T : MonoBehaviour
+{
+		
+		protected static T instance;
+		
+		public static T Instance {
+				get {
+						// A destroyed object compares equal to null, so the scene is searched
+						// again.
+						if (instance == null) {
+								instance = (T)FindObjectOfType (typeof(T));
+								if (instance == null) {
+										Debug.LogError ("An instance of " + typeof(T) + 
+			               " is needed in the scene, but there is none.");
+								}
+						}
+						
+						return instance;
+				}
+		}
+		
+		
+}
