@@ -6,6 +6,12 @@ public class AudioModule
 
     public bool sfxOn { get; private set; }
 
+    private AudioModule()
+    {
+        this.musicOn = SaveModule.LoadMusic();
+        this.sfxOn = SaveModule.LoadSFX();
+    }
+
     public static AudioModule Instance()
     {
         if (AudioModule._instance == null)
@@ -18,11 +24,13 @@ public class AudioModule
     public void ToggleMusic()
     {
         this.musicOn = !this.musicOn;
+        SaveModule.SaveMusic();
     }
 
     public void ToggleSFX()
     {
         this.sfxOn = !this.sfxOn;
+        SaveModule.SaveSFX();
     }
 
     private static AudioModule _instance;

@@ -207,7 +207,7 @@ public class EventOverlayMgr : MonoBehaviour {
         myTimeUpPopup.gameObject.SetActive(false);
 
         // in case alarm event disappears off map
-        if (NavModule.Instance().currentScene == NavModule.SceneType.WorldShow) {
+        if (NavModule.Instance().currentScene == NavModule.SceneType.Map) {
             // The map event buttons are rebuilt after the popup closes.
             MapScreenMgr.Instance.MakeEventButtons();
         }
@@ -281,7 +281,7 @@ public class EventOverlayMgr : MonoBehaviour {
             EventTab eventTab = (EventTab) eventTabs[i-1];
             // Tabs whose task is back to NotAccepted are removed. All others are rebuilt through
             // Refresh.
-            if (eventTab.MyEventState() == EventTask.EventTaskState.NotAccepted) {
+            if (eventTab.MyEventState() == EventTask.EventTaskState.Off) {
                 eventTabs.Remove(eventTab);
                 RemoveEventTab(eventTab.gameObject);
                 RepositionTabs();

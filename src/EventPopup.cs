@@ -222,7 +222,7 @@ public class EventPopup : MonoBehaviour {
         SendMessageUpwards("HideEventPopup");
 
         // cut away to map
-        if (NavModule.Instance().currentScene == NavModule.SceneType.WorldShow) {
+        if (NavModule.Instance().currentScene == NavModule.SceneType.Map) {
             MapScreenMgr.Instance.FlyEvent(myEventTask);
             WorldModule.Instance().currentHUDManager.OpenEventSideBar();
         }

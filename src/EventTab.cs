@@ -165,7 +165,7 @@ public class EventTab : MonoBehaviour {
             UpdateAlarmEventTimer();
             timerHolder.SetActive(false);
             redFlasherSprite.gameObject.SetActive(false);
-        } else if (eventTask.eventType == EventTask.EventTaskType.Random) {
+        } else if (eventTask.eventType == EventTask.EventTaskType.Simple) {
 
             timerHolder.SetActive(false);
             redFlasherSprite.gameObject.SetActive(false);

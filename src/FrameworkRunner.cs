@@ -212,7 +212,7 @@ public class FrameworkRunner : MonoBehaviour, SpilAppSettingsListener, SpilAdsLi
     public void AppSettingsDidLoad(JsonData data)
 	{
 	    Debug.Log("FWR: AppSettingsDidLoad " + data.Count + " settings");
-		GameBalancing.Instance().ParseSpilData(data);
+		GameBalancing.Instance().ParseDaltavikData(data);
 	}
 	
 	public void AppSettingsDidFailWithError(String error)

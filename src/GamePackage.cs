@@ -807,7 +807,7 @@ public class GamePackage
 	{
 		foreach(EventTask eventTask in allEventTasks)
 		{
-			if( eventTask.state!= EventTask.State.Unowned && eventTask.eventType == eventType)
+			if( eventTask.state!= EventTask.EventTaskState.Off && eventTask.eventType == eventType)
 			{
 				return eventTask;
 			}
@@ -819,7 +819,7 @@ public class GamePackage
 	{
 		foreach(EventTask eventTask in allEventTasks)
 		{
-			if( eventTask.state!= EventTask.State.Unowned && eventTask.eventType == eventType)
+			if( eventTask.state!= EventTask.EventTaskState.Off && eventTask.eventType == eventType)
 			{
 				return true;
 			}
@@ -831,7 +831,7 @@ public class GamePackage
 	{
 		foreach(EventTask eventTask in allEventTasks)
 		{
-			if( eventTask.state!= EventTask.State.Unowned && eventTask.eventName == name)
+			if( eventTask.state!= EventTask.EventTaskState.Off && eventTask.eventName == name)
 			{
 				return true;
 			}
@@ -844,7 +844,7 @@ public class GamePackage
 		int num = 0;
 		foreach(EventTask eventTask in allEventTasks)
 		{
-			if( eventTask.state != EventTask.State.Unowned && eventTask.coolRating == rating)
+			if( eventTask.state != EventTask.EventTaskState.Off && eventTask.coolRating == rating)
 			{
 				num++;
 			}
@@ -857,7 +857,7 @@ public class GamePackage
 		int num = 0;
 		foreach(EventTask eventTask in allEventTasks)
 		{
-			if( eventTask.state != EventTask.State.Unowned && eventTask.location == location)
+			if( eventTask.state != EventTask.EventTaskState.Off && eventTask.location == location)
 			{
 				num++;
 			}
@@ -878,7 +878,7 @@ public class GamePackage
 				continue;
 			}
 			
-			if( eventTask.state != EventTask.State.Unowned)
+			if( eventTask.state != EventTask.EventTaskState.Off)
 			{
 				num++;
 			}

@@ -81,7 +81,7 @@ public class MapMover : MonoBehaviour
     {
         currentMenuPage = page;
         Invoke("ChangeCurrentPageIndex", 0.5f);
-        snapTarget = currentMenuPage * distancePerPage;
+        snapTarget = currentMenuPage * -distancePerPage;
         DoSnap(time);
     }
     

@@ -307,7 +307,7 @@ public class MapScreenMgr : MonoBehaviour {
             if(eventTask.IsTimedEventLiveNow() == true)
             {
                 // if it's not been seen, it'll stay live for day, otherwise it's already been done
-                if(eventTask.state == EventTask.EventTaskState.Idle)
+                if(eventTask.state == EventTask.EventTaskState.Off)
                 {
                     Debug.Log("Not showing because it's live now but off (so must be completed/failed already)");
                     return false;

@@ -19,7 +19,7 @@ public class PauseSettingsScreen : MonoBehaviour
     private void OnEnable()
     {
         //update the music/sfx sprites
-        if (AudioController.sfxOn)
+        if (AudioModule.Instance().sfxOn)
         {
             sfxButtonSprite.SetSprite("shared_button_Sfx-Up");
         }
@@ -27,7 +27,7 @@ public class PauseSettingsScreen : MonoBehaviour
         {
             sfxButtonSprite.SetSprite("shared_button_Sfx-Off");
         }
-        if (AudioController.musicOn)
+        if (AudioModule.Instance().musicOn)
         {
             musicButtonSprite.SetSprite("shared_button_Music-Up");
         }
@@ -113,9 +113,9 @@ public class PauseSettingsScreen : MonoBehaviour
     void SFX_Btn()
     {
         // The sprite is read from the flag after toggling, so it shows the new state.
-        AudioController.ToggleSFX();
+        AudioModule.Instance().ToggleSFX();
 
-        if (AudioController.sfxOn)
+        if (AudioModule.Instance().sfxOn)
         {
             sfxButtonSprite.SetSprite("shared_button_Sfx-Up");
         }
@@ -131,11 +131,11 @@ public class PauseSettingsScreen : MonoBehaviour
     /// </summary>
     void Music_Btn()
     {
-        AudioController.ToggleMusic();
+        AudioModule.Instance().ToggleMusic();
 
-        Debug.Log("Toggled music: setting now" + AudioController.musicOn);
+        Debug.Log("Toggled music: setting now" + AudioModule.Instance().musicOn);
 
-        if (AudioController.musicOn)
+        if (AudioModule.Instance().musicOn)
         {
             musicButtonSprite.SetSprite("shared_button_Music-Up");
         }
@@ -145,7 +145,7 @@ public class PauseSettingsScreen : MonoBehaviour
         }
 
         //check what music to trigger
-        if (!AudioController.musicOn)
+        if (!AudioModule.Instance().musicOn)
         {
             // Turning music off stops the playing track at once.
             AudioController.StopMusic();

@@ -129,12 +129,12 @@ public class PlayerModule
 			{
 				// This compares the enum's integer values, so it relies on tutorial stages being
 				// declared in play order.
-				if ((int)TutorialModule.Instance().currentTutorialStage < (int)TutorialModule.TutorialStage.Starting_Go_To_Street)
+				if ((int)TutorialModule.Instance().currentTutorialStage < (int)TutorialModule.TutorialStage.Starting_Map_HomeHighlight)
 				{
 					TutorialModule.Instance().ResumeTutorial(TutorialModule.TutorialStage.Starting_Salon_Popup);
 					// The salon of package 0 is set as the current shop before the Store scene
 					// opens, so the store shows the salon.
-					UserVisitedShop(WorldModule.Instance().gamePackages[0].shops[(int)Shop.ShopType.Salon]);
+					UserVisitedShop(WorldModule.Instance().gamePackages[0].shops[12]);
 					NavModule.Instance().GoToScene(NavModule.SceneType.Store);
 				}
 				else
@@ -1461,7 +1461,7 @@ public class PlayerModule
 		ArrayList gearItems = new ArrayList();
 		foreach (Item item in ownedItems)
 		{
-			if (item.boughtState != Item.BoughtState.NotBoughtButKnown)
+			if (item.boughtState != Item.BoughtState.Unowned)
 			{
 				if (item.CheckIsAlbumArt())
 				{
@@ -1951,7 +1951,7 @@ public class PlayerModule
 					{
 						continue;
 					}
-					if (item.boughtState != Item.BoughtState.NotBoughtButKnown)
+					if (item.boughtState != Item.BoughtState.Unowned)
 					{
 						continue;
 					}

@@ -1128,7 +1128,7 @@ public class SaveModule {
 			
 			// Simple scraps are built fresh. Every other type must match a known scrap by its
 			// stored name, and one that does not match is logged and skipped.
-			if(type == (int)AlbumScrap.ScrapType.Simple)
+			if(type == (int)AlbumScrap.ScrapType.Photo)
 			{
 				scrap = ScriptableObject.CreateInstance(typeof(AlbumScrap)) as AlbumScrap;
 			}
@@ -1414,7 +1414,7 @@ public class SaveModule {
 	
 	public static void SaveSFX()
 	{
-		ES2.Save(AudioController.sfxOn, GetGeneralDataTagPath(sfxOn));
+		ES2.Save(AudioModule.Instance().sfxOn, GetGeneralDataTagPath(sfxOn));
 	}
 	
 	public static bool LoadSFX()
@@ -1430,7 +1430,7 @@ public class SaveModule {
 	
 	public static void SaveMusic()
 	{
-		ES2.Save(AudioController.musicOn, GetGeneralDataTagPath(musicOn));
+		ES2.Save(AudioModule.Instance().musicOn, GetGeneralDataTagPath(musicOn));
 	}
 	
 	public static bool LoadMusic()

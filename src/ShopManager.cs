@@ -243,7 +243,7 @@ public class ShopManager : MonoBehaviour {
 		//wear item if salon (since you can only wear owned items)
 		if (storeItem.myItem.CheckIsSalon())
 		{
-			if (storeItem.myItem.boughtState != Item.BoughtState.NotBought)
+			if (storeItem.myItem.boughtState != Item.BoughtState.Unowned)
 			{
 				if (!storeItem.myItem.isWorn)
 				{

@@ -356,7 +356,7 @@ public class StoreItem : MonoBehaviour {
 			return;
 		}
 		
-		if (myItem.boughtState != Item.BoughtState.unbought)
+		if (myItem.boughtState != Item.BoughtState.Unowned)
 			return;
 			
 		bool success = ShopManager.Instance.TryBuyItem(myItem);
@@ -438,7 +438,7 @@ public class StoreItem : MonoBehaviour {
 	public void ShowAsSelected()
 	{
 		dressCodeIconHolder.gameObject.SetActive(true);
-		if(myItem.boughtState == Item.BoughtState.unbought)
+		if(myItem.boughtState == Item.BoughtState.Unowned)
 		{
 			buyButtonHolder.gameObject.SetActive(true);
 			// Moves the cost down 55 units to make room for the buy button shown above it.
@@ -459,7 +459,7 @@ public class StoreItem : MonoBehaviour {
 	public void ShowWornState()
 	{
 		// The salon marker shows only for a worn, owned salon item. Skin uses z 4 instead of 9.
-		if (myItem.isWorn && myItem.boughtState != Item.BoughtState.unbought && myItem.CheckIsSalon())
+		if (myItem.isWorn && myItem.boughtState != Item.BoughtState.Unowned && myItem.CheckIsSalon())
 		{
 			salonOwnedSprite.gameObject.SetActive(true);
 			if (myItem.itemType == Item.ItemType.Skin)
@@ -478,7 +478,7 @@ public class StoreItem : MonoBehaviour {
 	
 	public void ShowOwnedState()
 	{
-		if(myItem.boughtState == Item.BoughtState.unbought)
+		if(myItem.boughtState == Item.BoughtState.Unowned)
 		{
 			costDisplayHolder.gameObject.SetActive(true);
 			ownedDisplayHolder.gameObject.SetActive(false);

@@ -39,7 +39,7 @@ public class WorldModule
 		{
 				// Package 0 is built with 17 shops, so index 12 is in range.
 				foreach (Item item in gamePackages[0].shops[12].items) {
-						if (item.isWorn && item.boughtState == Item.BoughtState.None) {
+						if (item.isWorn && item.boughtState == Item.BoughtState.Unowned) {
 								Debug.LogWarning("Unowned but WORN item " + item.itemID);
 						}
 				}
@@ -266,13 +266,13 @@ public class WorldModule
 		}
 
 		/// <summary>
-		/// True only when every event is Locked. It is also true when there are no events.
+		/// True only when every event is Off. It is also true when there are no events.
 		/// </summary>
 		public bool CheckAllEventsDone ()
 		{
 				foreach (GamePackage package in gamePackages) {
 						foreach (EventTask eventTask in package.allEventTasks) {
-								if (eventTask.state != EventTask.EventTaskState.Locked) {
+								if (eventTask.state != EventTask.EventTaskState.Off) {
 										return false;
 								}
 						}
@@ -331,8 +331,8 @@ public class WorldModule
 												nextSpan = timeLeft.TotalSeconds; 
 												nextLive = eventTask;
 										}
+										index++;
 								}
-								index++;
 						}
 				}
 				return nextLive;
