@@ -18,35 +18,27 @@ public static class Easing {
 
 	public static IEnumerator MoveObject(Transform target, Vector3 to, float duration, EasingForm form = EasingForm.InOut, EasingType type = EasingType.Linear)
 	{
-		Vector3 from = target.localPosition;
-		for(float elapsed = 0f; elapsed < duration; elapsed += Time.deltaTime)
-		{
-			target.localPosition = Vector3.Lerp(from, to, Ease(elapsed / duration, form, type));
-			yield return null;
-		}
-		target.localPosition = to;
+		return Ease(target.localPosition, to, duration, form, type, value => target.localPosition = value);
 	}
 
 	public static IEnumerator ScaleGameObject(Transform target, Vector3 to, float duration, EasingForm form, EasingType type)
 	{
-		Vector3 from = target.localScale;
-		for(float elapsed = 0f; elapsed < duration; elapsed += Time.deltaTime)
-		{
-			target.localScale = Vector3.Lerp(from, to, Ease(elapsed / duration, form, type));
-			yield return null;
-		}
-		target.localScale = to;
+		return Ease(target.localScale, to, duration, form, type, value => target.localScale = value);
 	}
 
 	public static IEnumerator ScaleObject(tk2dSprite sprite, Vector3 to, float duration, EasingForm form, EasingType type)
 	{
-		Vector3 from = sprite.scale;
+		return Ease(sprite.scale, to, duration, form, type, value => sprite.scale = value);
+	}
+
+	static IEnumerator Ease(Vector3 from, Vector3 to, float duration, EasingForm form, EasingType type, System.Action<Vector3> apply)
+	{
 		for(float elapsed = 0f; elapsed < duration; elapsed += Time.deltaTime)
 		{
-			sprite.scale = Vector3.Lerp(from, to, Ease(elapsed / duration, form, type));
+			apply(Vector3.Lerp(from, to, Ease(elapsed / duration, form, type)));
 			yield return null;
 		}
-		sprite.scale = to;
+		apply(to);
 	}
 
 	/// <summary>

@@ -27,7 +27,10 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		PlayerLoop.Reset();
-		Directory.Delete(saveFolder, true);
+		if (Directory.Exists(saveFolder))
+		{
+			Directory.Delete(saveFolder, true);
+		}
 	}
 
 	/// <summary>
