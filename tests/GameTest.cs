@@ -51,7 +51,8 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// The scene's HUD with its money bar, woken as a scene wakes it, so it registers itself as the current HUD.
+	/// The scene's HUD with its money bar and what its coin and diamond streams fly between, woken as a scene wakes it,
+	/// so it registers itself as the current HUD.
 	/// </summary>
 	protected static SharedHUDManager MakeHUD()
 	{
@@ -62,6 +63,11 @@ public abstract class GameTest : IDisposable
 		hud.moneyBarMgr = new GameObject("MoneyBar").AddComponent<MoneyBarMgr>();
 		hud.moneyBarMgr.coinsLabel = new GameObject("Coins").AddComponent<tk2dTextMesh>();
 		hud.moneyBarMgr.diamondsLabel = new GameObject("Diamonds").AddComponent<tk2dTextMesh>();
+		hud.moneyBarMgr.coinsSprite = new GameObject("CoinsSprite").AddComponent<tk2dSprite>();
+		hud.moneyBarMgr.diamondsSprite = new GameObject("DiamondsSprite").AddComponent<tk2dSprite>();
+		hud.hudViewCamera = new GameObject("HudViewCamera").AddComponent<Camera>();
+		hud.animatedCoinPrefab = new GameObject("AnimatedCoin");
+		hud.animatedDiamondPrefab = new GameObject("AnimatedDiamond");
 		hudObject.SetActive(true);
 		return hud;
 	}

@@ -226,21 +226,16 @@ public class ShopTests : StoreTest
 }
 
 /// <summary>
-/// Players, shops and scene parts shared by the shop and wardrobe tests.
+/// A fresh player, reloading, and the shops, items and scene parts the shop and wardrobe tests use.
 /// </summary>
 public abstract class StoreTest : GameTest
 {
 	/// <summary>
-	/// A fresh player on a HUD that also has what its coin and diamond streams fly between.
+	/// A fresh player on the HUD.
 	/// </summary>
 	protected static SharedHUDManager NewPlayer()
 	{
 		SharedHUDManager hud = MakeHUD();
-		hud.hudViewCamera = Part<Camera>("HudViewCamera", hud);
-		hud.moneyBarMgr.coinsSprite = Part<tk2dSprite>("CoinsSprite", hud);
-		hud.moneyBarMgr.diamondsSprite = Part<tk2dSprite>("DiamondsSprite", hud);
-		hud.animatedCoinPrefab = new GameObject("AnimatedCoin");
-		hud.animatedDiamondPrefab = new GameObject("AnimatedDiamond");
 		PlayerModule.Instance().CreatePlayer(0, "Anna", true);
 		return hud;
 	}

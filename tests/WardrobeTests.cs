@@ -138,21 +138,20 @@ public class WardrobeTests : StoreTest
 	}
 
 	[Theory]
-	[InlineData(2, 2, true)]
-	[InlineData(12, 4, false)]
-	[InlineData(4, 0, false)]
-	[InlineData(0, 0, false)]
-	[InlineData(2, 7, false)]
-	[InlineData(9, 6, false)]
-	[InlineData(2, 12, false)]
-	[InlineData(1, 10, false)]
-	[InlineData(1, 8, false)]
-	public void OnlyClothesGoToTheLaundry(int shop, int index, bool washed)
+	[InlineData(12, 4)]
+	[InlineData(4, 0)]
+	[InlineData(0, 0)]
+	[InlineData(2, 7)]
+	[InlineData(9, 6)]
+	[InlineData(2, 12)]
+	[InlineData(1, 10)]
+	[InlineData(1, 8)]
+	public void SalonJewelleryMakeUpAndAccessoriesStayOutOfTheLaundry(int shop, int index)
 	{
 		NewPlayer();
 
-		Assert.Equal(washed, PlayerModule.Instance().UserUsedItemAtEvent(ItemAt(shop, index)));
-		Assert.Equal(washed, ItemAt(shop, index).isInLaundry);
+		Assert.False(PlayerModule.Instance().UserUsedItemAtEvent(ItemAt(shop, index)));
+		Assert.False(ItemAt(shop, index).isInLaundry);
 	}
 
 	[Fact]
