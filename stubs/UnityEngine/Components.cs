@@ -7,8 +7,6 @@ namespace UnityEngine
 {
 	public enum TransparencySortMode
 	{
-		Default,
-		Perspective,
 		Orthographic
 	}
 

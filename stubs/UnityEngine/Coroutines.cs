@@ -27,9 +27,6 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
-
-		public float progress { get { return 1f; } }
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -44,7 +41,6 @@ namespace UnityEngine
 
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;
-		internal readonly string methodName;
 		internal bool done;
 		Wait wait;
 		float resumeAt;
@@ -52,11 +48,10 @@ namespace UnityEngine
 		Coroutine waitingOn;
 		readonly List<Coroutine> waiters = new List<Coroutine>();
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
 			this.routine = routine;
-			this.methodName = methodName;
 		}
 
 		// Runs the routine to its next yield and notes what that waits for; an exception ends it (logged).
@@ -93,7 +88,7 @@ namespace UnityEngine
 				else if (y is WaitForEndOfFrame)
 					wait = Wait.EndOfFrame;
 				else if (y is IEnumerator)
-					y = PlayerLoop.StartCoroutine(owner, (IEnumerator)y, null);
+					y = PlayerLoop.StartCoroutine(owner, (IEnumerator)y);
 				if (y is Coroutine)
 				{
 					Coroutine child = (Coroutine)y;

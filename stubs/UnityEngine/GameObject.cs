@@ -29,12 +29,6 @@ namespace UnityEngine
 			all.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
-		}
-
 		public Transform transform { get { return transformValue; } }
 
 		public GameObject gameObject { get { return this; } }

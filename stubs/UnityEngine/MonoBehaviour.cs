@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.MonoBehaviour (engine not available here): the base of the game's scripts, with
-// Invoke/InvokeRepeating/CancelInvoke/IsInvoking and StartCoroutine/StopCoroutine run by the PlayerLoop.
+// Invoke/InvokeRepeating/CancelInvoke/IsInvoking and StartCoroutine run by the PlayerLoop.
 using System;
 using System.Collections;
 using System.Reflection;
@@ -18,11 +18,6 @@ namespace UnityEngine
 			PlayerLoop.AddInvoke(this, methodName, time, Math.Max(0f, repeatRate));
 		}
 
-		public void CancelInvoke()
-		{
-			PlayerLoop.CancelInvokes(this, null);
-		}
-
 		public void CancelInvoke(string methodName)
 		{
 			PlayerLoop.CancelInvokes(this, methodName ?? "");
@@ -35,7 +30,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return PlayerLoop.StartCoroutine(this, routine, null);
+			return PlayerLoop.StartCoroutine(this, routine);
 		}
 
 		public Coroutine StartCoroutine(string methodName)
@@ -71,27 +66,7 @@ namespace UnityEngine
 				Debug.LogError(e.InnerException ?? e);
 				return null;
 			}
-			return PlayerLoop.StartCoroutine(this, routine, methodName);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			PlayerLoop.StopCoroutines(this, c => c.methodName == methodName);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			PlayerLoop.StopCoroutines(this, c => c.routine == routine);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			PlayerLoop.StopCoroutines(this, c => c == routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			PlayerLoop.StopCoroutines(this, null);
+			return PlayerLoop.StartCoroutine(this, routine);
 		}
 	}
 }

@@ -1,23 +1,10 @@
-// Stand-in for Unity's UnityEngine.Random (engine not available here): one shared System.Random, which a test can
-// seed through Random.seed or InitState.
+// Stand-in for Unity's UnityEngine.Random (engine not available here): one shared System.Random.
 namespace UnityEngine
 {
 	public static class Random
 	{
 		static int currentSeed = System.Environment.TickCount;
 		static System.Random generator = new System.Random(currentSeed);
-
-		public static int seed
-		{
-			get { return currentSeed; }
-			set { InitState(value); }
-		}
-
-		public static void InitState(int newSeed)
-		{
-			currentSeed = newSeed;
-			generator = new System.Random(newSeed);
-		}
 
 		// max is excluded; an empty range gives min.
 		public static int Range(int min, int max)

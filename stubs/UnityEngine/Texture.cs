@@ -11,8 +11,7 @@ namespace UnityEngine
 	public enum TextureFormat
 	{
 		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5
+		RGBA32 = 4
 	}
 
 	public class Texture : Object
@@ -292,7 +291,6 @@ namespace UnityEngine
 		public Texture mainTexture { get; set; }
 		public Vector2 mainTextureScale { get; set; } = new Vector2(1f, 1f);
 		public int renderQueue { get; set; } = 2000;
-		public Color color { get; set; } = Color.white;
 	}
 
 	// A download; only file:// addresses are read (there is no network here), at once.
@@ -320,7 +318,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
 
 		// A new texture each time, decoded from the bytes.
 		public Texture2D texture

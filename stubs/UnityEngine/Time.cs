@@ -21,7 +21,5 @@ namespace UnityEngine
 			get { return scale; }
 			set { scale = value < 0f ? 0f : value; }
 		}
-
-		public static int frameCount { get { return PlayerLoop.frameCount; } }
 	}
 }

@@ -97,10 +97,6 @@ namespace UnityEngine
 
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		public Vector3 right { get { return rotation * Vector3.right; } }
-
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-
 		// A point in this transform's space, in world space: scale, rotate, move, then the same for each parent.
 		internal Vector3 TransformPoint(Vector3 p)
 		{
