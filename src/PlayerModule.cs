@@ -266,6 +266,7 @@ public class PlayerModule
 		ticksSinceShowedTutorialTabSwipe = 0;
 		
 		shownAllEventsPopup = SaveModule.LoadShownAllEventsPopup();
+		quitAfterEventsCompleteCount = SaveModule.LoadQuitAfterAllEvents();
 		forceShowAllEventsDonePopup = false;
 		
 		positionOnStreet = 19f;

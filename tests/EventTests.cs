@@ -31,6 +31,32 @@ public class EventTests : GameTest
 	}
 
 	[Fact]
+	public void AnAcceptedEventLeftUndoneStaysAcceptedWhileLaterDaysTopUp()
+	{
+		MakeHUD();
+		PlayerModule player = NewPlayerOnDayOne();
+		EventTask dance = Event("SCHOOL_DANCE");
+		Assert.Contains(dance, LiveEvents());
+		player.UserSeesInviteForEventTask(dance);
+		player.UserAcceptsEventTask(dance);
+		Item.ItemTag[] dressCode = dance.itemTags;
+
+		for (int day = 2; day <= 3; day++)
+		{
+			foreach (EventTask eventTask in LiveEvents().Where(e => e != dance))
+			{
+				player.UserCompletedEventTask(eventTask);
+			}
+			NextDay(player);
+		}
+
+		Assert.Equal(EventTask.EventTaskState.Accepted, dance.state);
+		Assert.Equal(dressCode, dance.itemTags);
+		Assert.Equal(1, dance.timesSelected);
+		Assert.Equal(GameBalancing.Instance().eventsTopUpLimit, LiveEvents().Length);
+	}
+
+	[Fact]
 	public void DayZeroAndTheSameDayGiveNoRewardOrTopUp()
 	{
 		MakeHUD();
@@ -235,15 +261,9 @@ public class EventTests : GameTest
 	}
 
 	[Fact]
-	public void AllEventsDonePopupShowsAtMostOnceInThreePlayDaysUnlessForced()
+	public void AllEventsDonePopupShowsAtMostOnceInThreePlayDaysUnlessForcedAndAfterARestart()
 	{
-		SharedHUDManager hud = MakeHUD();
-		GameObject overlay = new GameObject("EventOverlay");
-		overlay.SetActive(false);
-		hud.eventOverlayMgr = overlay.AddComponent<EventOverlayMgr>();
-		GameObject popup = new GameObject("AllEventsDone");
-		popup.SetActive(false);
-		hud.eventOverlayMgr.allEventsDonePopup = popup.AddComponent<AllEventsDonePopup>();
+		GameObject popup = MakeAllEventsDonePopup();
 		PlayerModule player = NewPlayerOnDayOne();
 		bool[] shown = new bool[6];
 
@@ -259,6 +279,14 @@ public class EventTests : GameTest
 			{
 				player.UserCompletedEventTask(eventTask);
 			}
+			if (day == 4)
+			{
+				// The player quits with every event done and continues the profile on the same day.
+				RestartGame();
+				popup = MakeAllEventsDonePopup();
+				player = PlayerModule.Instance();
+				player.LoadPlayer(0);
+			}
 			player.CheckShowAllEventsDone();
 			shown[day] = popup.activeSelf;
 			popup.SetActive(false);
@@ -269,6 +297,18 @@ public class EventTests : GameTest
 
 		Assert.Equal(new bool[] { false, true, false, false, true, true }, shown);
 		Assert.Equal(4, SaveModule.LoadShownAllEventsPopup());
+	}
+
+	private static GameObject MakeAllEventsDonePopup()
+	{
+		SharedHUDManager hud = MakeHUD();
+		GameObject overlay = new GameObject("EventOverlay");
+		overlay.SetActive(false);
+		hud.eventOverlayMgr = overlay.AddComponent<EventOverlayMgr>();
+		GameObject popup = new GameObject("AllEventsDone");
+		popup.SetActive(false);
+		hud.eventOverlayMgr.allEventsDonePopup = popup.AddComponent<AllEventsDonePopup>();
+		return popup;
 	}
 
 	private static PlayerModule NewPlayerOnDayOne()

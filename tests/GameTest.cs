@@ -34,10 +34,12 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// Drops the modules' single instances, as quitting the game does; the next use makes them again from the saved files.
+	/// Drops the modules' single instances and the current language, as quitting the game does; the next use makes them
+	/// again from the saved files.
 	/// </summary>
 	protected static void RestartGame()
 	{
+		typeof(Language).GetField("current", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		foreach (Type type in new Type[] { typeof(WorldModule), typeof(PlayerModule), typeof(TutorialModule), typeof(NavModule), typeof(AudioModule), typeof(GameBalancing), typeof(ResolutionHelper) })
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))

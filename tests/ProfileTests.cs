@@ -21,9 +21,12 @@ public class ProfileTests : GameTest
 	}
 
 	[Fact]
-	public void LaunchShowsTheLogoOfTheLanguageAndKeepsTheRunnerIntoSplash()
+	public void LaunchShowsTheLogoOfTheLanguageChosenBeforeAndKeepsTheRunnerIntoSplash()
 	{
-		Language.SwitchLanguage(LanguageCode.DE);
+		MakeHUD();
+		Press(new GameObject("LanguageScreen").AddComponent<LanguageScreen>(), "German_Btn");
+		PlayerLoop.Reset();
+		RestartGame();
 		FrameworkRunner runner = new GameObject("FrameworkRunner").AddComponent<FrameworkRunner>();
 		GameObject bkrdPlane = new GameObject("BkrdPlane");
 		bkrdPlane.AddComponent<Renderer>().material = new Material();

@@ -1,6 +1,8 @@
 // Stand-in for the localization plug-in (Language, LanguageCode), written from its callers in src/: a table of texts
 // for each language, read from Resources/Languages/<CODE>.json beside the program as
 // {"Default": {"KEY": "text", ...}, "Credits": {"0": "line", ...}}. A key a table lacks gives "MISSING LANG:" + key.
+// As the plug-in keeps the player's choice, SwitchLanguage writes the code to the file "language" under
+// Application.persistentDataPath, and CurrentLanguage starts from that file when it exists.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,16 +28,19 @@ public static class Language
 {
 	const string DefaultSheet = "Default";
 	const string Missing = "MISSING LANG:";
+	const string SavedFile = "language";
 
 	static LanguageCode? current;
 	static readonly Dictionary<LanguageCode, Dictionary<string, Dictionary<string, string>>> tables = new Dictionary<LanguageCode, Dictionary<string, Dictionary<string, string>>>();
 
-	/// <summary>Starts from the machine's language where a table exists for it, else EN.</summary>
+	/// <summary>Starts from the saved choice, else the machine's language where a table exists for it, else EN.</summary>
 	public static LanguageCode CurrentLanguage()
 	{
 		if (current == null)
 		{
-			current = MachineLanguage();
+			string saved = Path.Combine(Application.persistentDataPath, SavedFile);
+			LanguageCode code;
+			current = File.Exists(saved) && Enum.TryParse(File.ReadAllText(saved).Trim(), out code) ? code : MachineLanguage();
 			Debug.Log("Language: starting in " + current);
 		}
 		return current.Value;
@@ -45,6 +50,14 @@ public static class Language
 	{
 		Debug.Log("Language: switching to " + code);
 		current = code;
+		try
+		{
+			File.WriteAllText(Path.Combine(Application.persistentDataPath, SavedFile), code.ToString());
+		}
+		catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+		{
+			Debug.LogError("Language: the choice is not kept: " + e.Message);
+		}
 	}
 
 	public static string Get(string key)
