@@ -17,7 +17,7 @@ public class ProfileTests : GameTest
 		Item top = WorldModule.Instance().gamePackages[0].shops[2].items[12];
 		Assert.True(top.isWorn);
 		Assert.NotEqual(Item.BoughtState.Unowned, top.boughtState);
-		Assert.NotEmpty(Directory.GetFileSystemEntries(saveFolder));
+		Assert.Contains(Directory.GetFileSystemEntries(saveFolder), entry => Path.GetFileName(entry) != "language");
 	}
 
 	[Fact]

@@ -32,10 +32,8 @@ namespace UnityEngine
 		public static void RunFrame(float deltaTime = 1f / 30f)
 		{
 			frameCount++;
-			Time.unscaledDeltaTime = deltaTime;
 			Time.deltaTime = deltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.unscaledTime += deltaTime;
 			inFrame = true;
 			try
 			{
@@ -97,7 +95,7 @@ namespace UnityEngine
 			unloadPending = false;
 			fixedTime = 0f;
 			frameCount = 0;
-			Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.unscaledTime = 0f;
+			Time.deltaTime = Time.time = 0f;
 			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 0.02f;
 			Application.loadedLevelName = null;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Time (engine not available here): the clock the PlayerLoop advances each frame;
-// deltaTime and time are scaled by timeScale, the unscaled values are kept beside them.
+// deltaTime and time are scaled by timeScale.
 namespace UnityEngine
 {
 	public static class Time
@@ -8,11 +8,7 @@ namespace UnityEngine
 
 		public static float deltaTime { get; internal set; }
 
-		public static float unscaledDeltaTime { get; internal set; }
-
 		public static float time { get; internal set; }
-
-		public static float unscaledTime { get; internal set; }
 
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 
