@@ -19,9 +19,9 @@ public class AdBillboardMgr : MonoBehaviour
 		// gives 1.78.
 		float ratio = (float)Screen.width / (float)Screen.height;
 		
-		if( ratio < 1.49f ) // iphone
+		if( ratio < 1.49f ) // ipad
 		{
-			bkrdPlane.renderer.material.mainTexture	= iphoneTexture;
+			bkrdPlane.renderer.material.mainTexture	= iPadTexture;
 			bkrdPlane.transform.localScale 			= new Vector3(0.195f, 1f, 0.2f);
 		}
 		else

@@ -18,6 +18,7 @@ public class AlbumScrapPiece : MonoBehaviour {
 	[HideInInspector]
 	public AlbumScrap myScrap;
 	private bool loadingPhoto;
+	private bool isPhotoPreview;
 	
 	public Vector3 preDragPosition{get; private set;}
 	
@@ -57,6 +58,10 @@ public class AlbumScrapPiece : MonoBehaviour {
 			if (myScrap.scrapType == AlbumScrap.ScrapType.Photo){
 				DestroyImmediate(photoCube.renderer.material.mainTexture, false);
 			}
+		}
+		//A photo preview has no scrap, and its loaded photo is released with it.
+		if (isPhotoPreview){
+			DestroyImmediate(photoCube.renderer.material.mainTexture, false);
 		}
 	}
 	
@@ -154,6 +159,7 @@ public class AlbumScrapPiece : MonoBehaviour {
 		
 		//Load the photo.
 		loadingPhoto = true;
+		isPhotoPreview = true;
 		LoadPhotoTexture(photoFilename, photoCube, 1);
 	}
 	
@@ -340,7 +346,7 @@ public class AlbumScrapPiece : MonoBehaviour {
 		yield return StartCoroutine(WaitForWWWTexture(www));
 		
 		if (www.bytes.Length == 0) {
-			yield return false;
+			yield break;
 		}
 		
 		Texture2D photoTexture = www.texture;

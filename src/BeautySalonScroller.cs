@@ -42,7 +42,14 @@ public class BeautySalonScroller : MonoBehaviour {
 		eyesGroupStartPos = eyesGroupHolder.transform.localPosition;
 		hairGroupStartPos = hairGroupHolder.transform.localPosition;
 		skinGroupStartPos = skinGroupHolder.transform.localPosition;
-		
+	}
+	
+	/// <summary>
+	/// The arrows are shifted to the HUD camera once; the shift adds to their position, so it is
+	/// not repeated on each enable.
+	/// </summary>
+	void Start()
+	{
 		PositionArrowButtonsToHUDCamera();
 	}
 	

@@ -34,7 +34,7 @@ public class BubbleFloater : MonoBehaviour
         Hashtable cargs = new Hashtable();
         // Alpha falls from 1 to 0.3 over the same 2 seconds as the rise, so the bubble ends faint
         // rather than invisible.
-        cargs.Add("from", 1);
+        cargs.Add("from", 1f);
         cargs.Add("to", 0.3f);
         cargs.Add("time", 2.0f);
         cargs.Add("easeType", "linear");

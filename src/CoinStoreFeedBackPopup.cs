@@ -38,7 +38,7 @@ public class CoinStoreFeedBackPopup : MonoBehaviour {
 		postTextMesh.gameObject.SetActive(true);
 		coinsIcon.gameObject.SetActive(true);
 
-		titleTextMesh.text = Language.Get("IAP_SUCCESS_TITLE");
+		titleTextMesh.text = title;
 		titleTextMesh.Commit();
 
 

@@ -84,7 +84,7 @@ public class EventMapButton : MonoBehaviour {
 		// Alpha is zeroed first so the icon cannot flash opaque before the first update.
 		iconSprite.color = new Color(1, 1, 1, 0);
 		Hashtable param = new Hashtable();
-		param.Add("from", 0);
+		param.Add("from", 0f);
 		param.Add("to", 1.0f);
 		param.Add("time", 1.0f);
 		param.Add("easeType", "linear");

@@ -36,6 +36,7 @@ public class EventTab : MonoBehaviour {
                 timeLabel.text = UtilityFunctions.GetTimeColonStringFromTimeSpan(timeRemaining, false);
 
             timeLabel.Commit();
+            CancelInvoke("UpdateAlarmEventTimer");
             Invoke("UpdateAlarmEventTimer", 0.4f);
         } else {
             timeLabel.text = string.Empty;

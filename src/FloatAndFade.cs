@@ -24,7 +24,7 @@ public class FloatAndFade : MonoBehaviour
 		
 		// fade
 		Hashtable tHash = new Hashtable();
-        tHash.Add("from", 1);
+        tHash.Add("from", 1f);
         // Fades only to 30% opacity, never fully out. Both tweens last 1s, so the fade ends as the
         // move completes.
         tHash.Add("to", 0.3f);

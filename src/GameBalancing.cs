@@ -185,7 +185,8 @@ public class GameBalancing {
 			Debug.Log("#FREQLIMIT: limts are null");
 		}
 		
-		if(dict["NormalEventBalancing"] != null)
+		// An empty list keeps the default entry, which the lookups fall back to.
+		if(dict["NormalEventBalancing"] != null && data["NormalEventBalancing"].Count > 0)
 		{
 			JsonData balancingData = data["NormalEventBalancing"];
 			normalEventBalancings = new EventBalancing[balancingData.Count];

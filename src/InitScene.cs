@@ -117,7 +117,7 @@ public class InitScene : MonoBehaviour
 		logoSprite.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
 		
 		Hashtable args = new Hashtable();
-		args.Add("from", 0);
+		args.Add("from", 0f);
 		args.Add("to", 1f);
 		args.Add("time", 1f);
 		args.Add("easeType", "linear");

@@ -11,7 +11,7 @@ public class InstantFadeOut : MonoBehaviour {
 		// Fades alpha from 1 to 0 over one second from Start. The colour is forced to white, so
 		// any tint is lost.
 		Hashtable param = new Hashtable();
-		param.Add("from", 1);
+		param.Add("from", 1f);
 		param.Add("to", 0f);
 		param.Add("time", 1f);
 		param.Add("easeType", "linear");

@@ -171,6 +171,7 @@ public class Item {
 	public void LoadOwnedItem(BoughtState bState,int boughtIndex,bool worn,float layerZ,long time,int timesW)
 	{
 		boughtState = bState;
+		this.boughtIndex = boughtIndex;
 		isWorn = worn;
 		wornLayerZ = layerZ;
 		// A saved start time of 0 marks an item not in the laundry, and any earlier

@@ -388,7 +388,7 @@ public class MapScreenMgr : MonoBehaviour {
         GameObject bg = flyingEventObject.transform.GetChild(0).gameObject;
         float tx = WorldModule.Instance().currentHUDManager.GetTabHolderPos().x;
 
-        float midx = tx + (Mathf.Abs(tx - buttonObject.transform.localPosition.x) * 0.5f);
+        float midx = tx + ((buttonObject.transform.localPosition.x - tx) * 0.5f);
         
         {
             Hashtable args = new Hashtable();

@@ -185,6 +185,7 @@ public class ProfileScreenMgr : MonoBehaviour
 	
 	private void DoDelete()
 	{
+		int deletedIndex = selectedIndex;
 		SaveModule.DeletePlayerAtIndex (selectedIndex);
 		// Steps back one so the selection points at a remaining profile. At 0 it stays at 0.
 		if(selectedIndex > 0) {
@@ -207,8 +208,17 @@ public class ProfileScreenMgr : MonoBehaviour
 			}
 		}
 		
-		// Stored as count - 1, which is -1 once no profiles remain.
-		SaveModule.SaveLastPlayedProfileID(count-1);
+		// A last played profile after the deleted one moved down a slot. When the deleted one (or
+		// none) was last played, count - 1 is stored, which is -1 once no profiles remain.
+		if (x > deletedIndex)
+		{
+			x--;
+		}
+		else if (x == deletedIndex || x < 0)
+		{
+			x = count-1;
+		}
+		SaveModule.SaveLastPlayedProfileID(x);
 	}
 	
 	void SetProfileDraggerScrollLimits()

@@ -146,7 +146,7 @@ public class ResolutionHelper {
 		Vector3 viewPortScreenPosition = new Vector3(
 			Screen.width * screenFactors.x,
 			Screen.height * screenFactors.y,
-			originalPosition.z);
+			originalPosition.z - camera.transform.position.z);
 		
 		return camera.ScreenToWorldPoint(viewPortScreenPosition);
 	}

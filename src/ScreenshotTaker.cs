@@ -78,6 +78,7 @@ public class ScreenshotTaker : MonoBehaviour
         float halfScale = 1.5f * focusTrans.localScale.x;
         frameGuide.localScale = new Vector3 (halfScale, halfScale, 1.0f);
       }
+      UpdateFrameRect ();
     }
     else
     {

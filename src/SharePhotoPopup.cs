@@ -50,10 +50,10 @@ public class SharePhotoPopup : MonoBehaviour {
 		
 		Debug.Log("Save photo filepath '"+path+"'");
 		
-		// The success popup is shown right after the request, without waiting for a result.
-		EtceteraAndroid.saveImageToGallery(path, "Shopaholic2");
+		// The result popup follows what the gallery save returns.
+		bool saved = EtceteraAndroid.saveImageToGallery(path, "Shopaholic2");
 		
-		AlbumEditor.Instance.ShowSharePhotoFinishedPopup(Language.Get("SAVE_PHOTO_RESULT_SUCCEEDED"));
+		AlbumEditor.Instance.ShowSharePhotoFinishedPopup(Language.Get(saved ? "SAVE_PHOTO_RESULT_SUCCEEDED" : "SAVE_PHOTO_RESULT_FAILED"));
 	}
 	
 	//================================ //Button Functions ================================ //

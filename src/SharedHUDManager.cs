@@ -368,8 +368,8 @@ public class SharedHUDManager : MonoBehaviour
 		if(FrameworkRunner.Instance != null)
 		{
 			Dictionary<string, string> eventData = new Dictionary<string, string>();
-			// lastScene is reported as the screen the store was opened from.
-			eventData.Add("locationScreen", ""+NavModule.Instance().lastScene);
+			// The current scene is the screen the store was opened from.
+			eventData.Add("locationScreen", ""+NavModule.Instance().currentScene);
 			eventData.Add("timesEntered", ""+PlayerModule.Instance().coinsStoreEnteredCount);
 			eventData.Add("totalPurchases", ""+PlayerModule.Instance().TotalIAPPurchasesMade());
 			

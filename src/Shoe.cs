@@ -61,7 +61,7 @@ public class Shoe : MonoBehaviour {
         AudioController.Play("Bouncing shoe sound");
         Vector3 burstPosition = new Vector3(transform.position.x, -285f, transform.position.z - 150f);
         var particle = (ParticleSystem)Instantiate(burstParticlePrefab, burstPosition, Quaternion.identity);
-        Destroy(particle, 1f);
+        Destroy(particle.gameObject, 1f);
         
         // Find shoe look and score
         if(numBounces >= GameBalancing.Instance().miniGameCatchShoeScores.Length)

@@ -153,7 +153,7 @@ public class ShoeCatcherManager : MonoBehaviour
 		
 		// Shoes appear at 0s, the belts and clock start at 1.5s, and a power-up shoe can first
 		// spawn on the 1.5s tick because AllowPowerUp fires at 1.0s.
-		gameDuration = GameBalancing.Instance().quickMiniGame ? 1 : GameBalancing.Instance().miniGameDuration;
+		gameDuration = GameBalancing.Instance().quickMiniGame ? 4 : GameBalancing.Instance().miniGameDuration;
 		
 		canMakePowerup = false;
 		
@@ -184,7 +184,7 @@ public class ShoeCatcherManager : MonoBehaviour
 		controlsEnabled = true;
 		
 		normalBasketFront.renderer.material = basketRegularMaterial;
-		wideBasketSprite.renderer.material = basketRegularMaterialWide;
+		wideBasketFront.renderer.material = basketRegularMaterialWide;
     }
 	
 	public void StartClock()

@@ -121,7 +121,7 @@ public class ShoppingItemFlyer : MonoBehaviour
     {
         Hashtable args = new Hashtable();
         args.Add("name", "shoppingBagFade" );
-        args.Add("from", 1);
+        args.Add("from", 1f);
         args.Add("to", 0.3f);
         args.Add("easetype", "linear");
         args.Add("time", 1f);

@@ -28,6 +28,7 @@ public class SplashHUD : MonoBehaviour
 
 	// private
 	private int lastProfileID;
+	private bool settingsLoadFinished;
 	
 	void Awake()
 	{
@@ -176,6 +177,9 @@ public class SplashHUD : MonoBehaviour
 	{
 		// hide the loading screen
 		Debug.Log ("Splash screen FinishedSettingsLoad");
+		// The settings callback and the 10-second fallback both end here; only the first one acts.
+		if (settingsLoadFinished) { return; }
+		settingsLoadFinished = true;
 		UtilityFunctions.HideActivityView();
 		WorldModule.Instance().currentHUDManager.SetIsShowingPopup(false);
 	    

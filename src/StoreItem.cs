@@ -39,6 +39,7 @@ public class StoreItem : MonoBehaviour {
 	
 	private bool selected = false;
 	private bool canBuy = false;
+	private bool costMovedDown = false;
 	
 	[HideInInspector]
 	public Item myItem;
@@ -97,6 +98,10 @@ public class StoreItem : MonoBehaviour {
 			coinSprite.SetSprite("diamond_icon");
 			cost *= -1;
 		}
+		else
+		{
+			coinSprite.SetSprite("coin_icon");
+		}
 		costLabel.text = string.Empty + cost;
 		costLabel.Commit();
 		
@@ -125,6 +130,11 @@ public class StoreItem : MonoBehaviour {
 			// length, Unknown entries included.
 			int curIndex = 0;
 			bool resposInverse = false;
+			// Icons of an item set up earlier on this entry are removed first.
+			foreach(DressCodeIcon oldIcon in dressCodeIconHolder.GetComponentsInChildren<DressCodeIcon>(true))
+			{
+				DestroyImmediate(oldIcon.gameObject);
+			}
 			foreach(Item.ItemTag iTag in item.itemTags)
 			{
 				if(iTag != Item.ItemTag.Unknown)
@@ -218,10 +228,16 @@ public class StoreItem : MonoBehaviour {
 		{
 			itemSprite.gameObject.SetActive(false);
 		}
+		else
+		{
+			itemSprite.gameObject.SetActive(true);
+		}
 		
 		// check if free, turn off buy thing
 		if(item.buyCost == 0)
 			itemGUIHolder.gameObject.SetActive(false);
+		else
+			itemGUIHolder.gameObject.SetActive(true);
 			
 	}
 	
@@ -445,15 +461,18 @@ public class StoreItem : MonoBehaviour {
 			Vector3 costPos = costDisplayHolder.localPosition;
 			costPos.y -= 55f;
 			costDisplayHolder.localPosition = costPos;
+			costMovedDown = true;
 		}
 	}
 	public void ShowAsUnselected()
 	{
 		dressCodeIconHolder.gameObject.SetActive(false);
 		buyButtonHolder.gameObject.SetActive(false);
+		// Only a cost that ShowAsSelected moved down goes back up.
 		Vector3 costPos = costDisplayHolder.localPosition;
-		costPos.y += 55f;
+		costPos.y += costMovedDown ? 55f : 0f;
 		costDisplayHolder.localPosition = costPos;
+		costMovedDown = false;
 	}
 	
 	public void ShowWornState()
@@ -580,7 +599,7 @@ public class StoreItem : MonoBehaviour {
 		// The burst is offset by the item's wardrobe offset and drawn at world z 50.
 		Vector3 particleEffectPosition = new Vector3(itemSprite.transform.position.x - spriteOffset.x, itemSprite.transform.position.y - spriteOffset.y, 50f);
 		ParticleSystem tmp = (ParticleSystem) Instantiate (burstParticleSystemPrefab, particleEffectPosition, Quaternion.identity);
-		Destroy (tmp, 1.5f);
+		Destroy (tmp.gameObject, 1.5f);
 		return;
 	}
 	private void PlayTrailParticleEffect(GameObject objectToFollow){

@@ -109,7 +109,7 @@ public class StrictButton : MonoBehaviour {
 			SelectButton();
 		}
 		if(messageTarget == null) {
-			Debug.LogWarning("Strict button has no target!" + gameObject.transform.parent.gameObject.name + " (message: " + message + ")");
+			Debug.LogWarning("Strict button has no target!" + (gameObject.transform.parent != null ? gameObject.transform.parent.gameObject.name : gameObject.name) + " (message: " + message + ")");
 			return;
 		}
 		// If the target is inactive, the press is dropped silently.
@@ -214,18 +214,18 @@ public class StrictButton : MonoBehaviour {
 			// GetMouseButton is true on every held frame; this applies the same slide-off rule as
 			// touch.
 			if(canTest && Input.GetMouseButton(0)) {
-				if(gameObject.transform.parent.name == "AdBillboard") {
+				if(gameObject.transform.parent != null && gameObject.transform.parent.name == "AdBillboard") {
 					Debug.Log("mousedown: " + gameObject.transform.name);
 				}
 				if(TestHit(Input.mousePosition)) {
-					if(gameObject.transform.parent.name == "AdBillboard") {
+					if(gameObject.transform.parent != null && gameObject.transform.parent.name == "AdBillboard") {
 						Debug.Log("mousedown is hit: " + gameObject.transform.name);
 					}
 					if(!buttonIsDown) {
 						ButtonIsDown(Input.mousePosition);
 					}
 				} else {
-					if(gameObject.transform.parent.name == "AdBillboard") {
+					if(gameObject.transform.parent != null && gameObject.transform.parent.name == "AdBillboard") {
 						Debug.Log("mousedown is NOT hit: " + gameObject.transform.name);
 					}
 					canTest = false;

@@ -40,7 +40,7 @@ public class TapNotMove : MonoBehaviour {
 				if(touch.phase == TouchPhase.Began) {
 					canTest = false;
 					if(TestHit(touch.position)) {
-						startPos = Input.mousePosition;
+						startPos = touch.position;
 						canTest = true;
 					}
 				} else if(canTest && touch.phase == TouchPhase.Ended) {
@@ -81,7 +81,7 @@ public class TapNotMove : MonoBehaviour {
 	
 	private void TestTapNotMove(Vector2 point) {
 		// Strictly less: a move of exactly allowedMove is not a tap.
-		if(Vector2.Distance(startPos, Input.mousePosition) < allowedMove) {
+		if(Vector2.Distance(startPos, point) < allowedMove) {
 			if(gameObject.activeInHierarchy && gameObject.activeSelf) {
 				// DontRequireReceiver: no error when no ancestor handles ItemTapped.
 				gameObject.SendMessageUpwards("ItemTapped", gameObject.name, SendMessageOptions.DontRequireReceiver);

@@ -39,7 +39,11 @@ public class TutorialArrow : MonoBehaviour
 	{
 		trackerObject = anObject;
 
-		if(doBounce) BounceUpDown(40f, 1f);
+		if(doBounce)
+		{
+			StopBouncing();
+			BounceUpDown(40f, 1f);
+		}
 	}
 
 	public void StopTracking()

@@ -97,6 +97,7 @@ public class TutorialModule
 		preBranchTutorialStage = TutorialStage.None;
 		
 		tutorialItemID = string.Empty;
+		eventTutorialItem = null;
 		
 		//save
 		SaveModule.SaveCurrentTutorialStage(currentTutorialStage);		

@@ -28,6 +28,7 @@ public class TutorialSwipe : MonoBehaviour {
 	public void StartSwiping(int direction, int times) { //-1 or 1
 		
 		CancelInvoke("RemoveArrows");
+		CancelInvoke("AddArrow");
 		totalSequences = times; // <0 means infinite
 		
 		arrowDirection = direction;

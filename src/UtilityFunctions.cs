@@ -129,7 +129,7 @@ public class UtilityFunctions : MonoBehaviour
     {
         if (timeSpan.TotalDays > 1)
             return abbreviate ? Language.Get("DAYS_PLURAL") : Language.Get("DAYS_PLURAL");
-        else if (timeSpan.TotalHours > 1)
+        else if (timeSpan.TotalHours >= 1)
             return abbreviate ? Language.Get("HOURS_PLURAL_ABR") : Language.Get("HOURS_PLURAL");
         else if (timeSpan.TotalMinutes > 1)
             return abbreviate ? Language.Get("MINUTES_PLURAL_ABR") : Language.Get("MINUTES_PLURAL");
@@ -226,7 +226,8 @@ public class UtilityFunctions : MonoBehaviour
                 return 2;
         }
 
-        return 0;
+        // Later odd indices follow the same pattern, e.g. five on the third row with an even number
+        return totalObjects%2 == 0 ? index / 2 : index / 2 + 1;
     }
 
     /// <summary>

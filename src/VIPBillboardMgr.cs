@@ -34,8 +34,12 @@ public class VIPBillboardMgr : MonoBehaviour
 	{
 		Localiser.DoTextLocalisations(gameObject);
 		ScaleForDevice();
+	}
+
+	void OnEnable()
+	{
 		// Refreshes the board right away and then every 0.8 seconds, so the countdowns update
-		// without rebuilding text every frame.
+		// without rebuilding text every frame. It starts on each enable, since OnDisable stops it.
 		InvokeRepeating("UpdateBoard", 0, 0.8f);
 	}
 
@@ -105,6 +109,11 @@ public class VIPBillboardMgr : MonoBehaviour
 		else
 		{
 			nowOpen1TextMesh.gameObject.SetActive(false);
+			preText1TextMesh.gameObject.SetActive(true);
+			amount1TextMesh.gameObject.SetActive(true);
+			postText1TextMesh.gameObject.SetActive(true);
+			endText1TextMesh.gameObject.SetActive(true);
+			calendarIcon1.gameObject.SetActive(true);
 			
 			string str = Language.Get("STREET_BILLBOARD_HAPPENING_IN");
 			// The event name is filled in before splitting, so the position of [%days] is measured
@@ -212,6 +221,11 @@ public class VIPBillboardMgr : MonoBehaviour
 		else
 		{
 			nowOpen2TextMesh.gameObject.SetActive(false);
+			preText2TextMesh.gameObject.SetActive(true);
+			amount2TextMesh.gameObject.SetActive(true);
+			postText2TextMesh.gameObject.SetActive(true);
+			endText2TextMesh.gameObject.SetActive(true);
+			calendarIcon2.gameObject.SetActive(true);
 			
 			string str = Language.Get("STREET_BILLBOARD_STORE_OPEN_IN");
 			

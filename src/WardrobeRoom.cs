@@ -52,9 +52,10 @@ public class WardrobeRoom : MonoBehaviour
 
         ShowCupboardButtons();
 
+        // Enabled before the check, which turns them off while purchases are unpacked.
+        controlsEnabled = true;
         CheckForJustBoughtItems();
 
-        controlsEnabled = true;
         inPhotoMode = false;
         photoCompletePopup.gameObject.SetActive(false);
 
@@ -554,8 +555,8 @@ public class WardrobeRoom : MonoBehaviour
 
     void PhotoPopupOK_Btn()
     {
-        // A popup is open
-        if (WorldModule.Instance().currentHUDManager.CheckIsShowingPopup())
+        // A popup other than the photo popup is open
+        if (WorldModule.Instance().currentHUDManager.CheckIsShowingPopup() && !photoCompletePopup.gameObject.activeSelf)
         {
             return;
         }
@@ -565,8 +566,8 @@ public class WardrobeRoom : MonoBehaviour
 
     void PhotoPopupRetake_Btn()
     {
-        // A popup is open
-        if (WorldModule.Instance().currentHUDManager.CheckIsShowingPopup())
+        // A popup other than the photo popup is open
+        if (WorldModule.Instance().currentHUDManager.CheckIsShowingPopup() && !photoCompletePopup.gameObject.activeSelf)
         {
             return;
         }

@@ -238,6 +238,31 @@ public class EventTests : GameTest
 	}
 
 	[Fact]
+	public void TheStreetBillboardCountsDownToATimedEventThatComesAfterNoneAndAfterItWasHidden()
+	{
+		PlayerModule.Instance().CreatePlayer(0, "Ann", true);
+		foreach (EventTask timed in WorldModule.Instance().gamePackages[0].allEventTasks.Where(e => e.eventType == EventTask.EventTaskType.Timed))
+		{
+			SetTimedEventDate(timed.eventName, -10);
+		}
+		VIPBillboardMgr board = Wired<VIPBillboardMgr>("VIPBillboard");
+		PlayerLoop.RunFrame();
+		Assert.Equal(Language.Get("BILLBOARD_COMING_SOON_TEXT"), board.nowOpen1TextMesh.text);
+		Assert.False(board.amount1TextMesh.gameObject.activeSelf);
+
+		board.gameObject.SetActive(false);
+		board.gameObject.SetActive(true);
+		SetTimedEventDate("TIMED_HALLOWEEN", 20);
+		PlayerLoop.RunFrames(30);
+
+		GameObject[] countdowns = { board.preText1TextMesh.gameObject, board.amount1TextMesh.gameObject, board.calendarIcon1.gameObject, board.preText2TextMesh.gameObject, board.amount2TextMesh.gameObject, board.calendarIcon2.gameObject };
+		Assert.All(countdowns, part => Assert.True(part.activeSelf));
+		Assert.False(board.nowOpen1TextMesh.gameObject.activeSelf);
+		Assert.Equal(" " + Language.Get("DAYS_PLURAL"), board.postText1TextMesh.text);
+		Assert.Equal("1 " + Language.Get("HOURS_PLURAL"), UtilityFunctions.GetTimeAndUnitStringFromTimeSpan(TimeSpan.FromHours(1), false));
+	}
+
+	[Fact]
 	public void ALiveTimedEventAlreadyDoneBringsNoPopup()
 	{
 		MakeHUD();

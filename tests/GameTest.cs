@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -72,6 +74,45 @@ public abstract class GameTest : IDisposable
 		hud.animatedDiamondPrefab = new GameObject("AnimatedDiamond");
 		hudObject.SetActive(true);
 		return hud;
+	}
+
+	/// <summary>
+	/// A scene object with T, woken after its fields are set: every empty reference to an object, transform, text mesh,
+	/// sprite, button, collider or particle system (and each text-mesh list, four long) gets a blank part of its own.
+	/// </summary>
+	protected static T Wired<T>(string name, Component parent = null, bool active = true) where T : MonoBehaviour
+	{
+		GameObject holder = Blank(name, parent == null ? null : parent.gameObject);
+		holder.SetActive(false);
+		T script = holder.AddComponent<T>();
+		Type[] parts = { typeof(tk2dTextMesh), typeof(tk2dSprite), typeof(tk2dUIUpDownButton), typeof(ParticleSystem), typeof(BoxCollider) };
+		foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.GetValue(script) == null))
+		{
+			Type part = parts.FirstOrDefault(p => field.FieldType.IsAssignableFrom(p));
+			if (field.FieldType == typeof(List<tk2dTextMesh>))
+			{
+				field.SetValue(script, Enumerable.Range(0, 4).Select(i => Blank(field.Name + i, holder).AddComponent<tk2dTextMesh>()).ToList());
+			}
+			else if (field.FieldType == typeof(GameObject) || field.FieldType == typeof(Transform))
+			{
+				GameObject blank = Blank(field.Name, holder);
+				field.SetValue(script, field.FieldType == typeof(Transform) ? blank.transform : blank);
+			}
+			else if (part != null)
+			{
+				field.SetValue(script, Blank(field.Name, holder).AddComponent(part));
+			}
+		}
+		holder.SetActive(active);
+		return script;
+	}
+
+	protected static GameObject Blank(string name, GameObject parent)
+	{
+		GameObject blank = new GameObject(name);
+		blank.AddComponent<Renderer>();
+		blank.transform.parent = parent == null ? null : parent.transform;
+		return blank;
 	}
 
 	/// <summary>

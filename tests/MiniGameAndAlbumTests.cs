@@ -34,6 +34,26 @@ public class MiniGameAndAlbumTests : GameTest
 	}
 
 	[Fact]
+	public void ARoundStartsWithBothBasketFrontsBackOnTheirPlainMaterials()
+	{
+		MakeHUD();
+		PlayerModule.Instance().CreatePlayer(0, "Anna", true);
+		MiniGameHUD game = MakeMiniGame();
+		ShoeCatcherManager catcher = ShoeCatcherManager.Instance;
+		catcher.gameHUD = game;
+		catcher.basketRegularMaterial = new Material();
+		catcher.basketRegularMaterialWide = new Material();
+		catcher.wideBasketFront.renderer.material = catcher.basketShinyMaterialWide = new Material();
+		game.ShowResultPopup(0, 1, 0, null);
+
+		Press(game, "SelectPowerUp0_Btn");
+
+		Assert.Same(catcher.basketRegularMaterial, catcher.normalBasketFront.renderer.material);
+		Assert.Same(catcher.basketRegularMaterialWide, catcher.wideBasketFront.renderer.material);
+		Assert.NotSame(catcher.basketRegularMaterialWide, catcher.wideBasketSprite.renderer.material);
+	}
+
+	[Fact]
 	public void PowerUpsUnlockAfterOneSixElevenAndSixteenPlays()
 	{
 		MakeHUD();
@@ -242,45 +262,6 @@ public class MiniGameAndAlbumTests : GameTest
 		Assert.Equal(photo, stacked.spriteName);
 		Assert.True(PlayerModule.Instance().justMadePhoto);
 		Assert.Equal("AlbumScene", Application.loadedLevelName);
-	}
-
-	/// <summary>
-	/// A scene object with T, woken after its fields are set: every empty reference to an object, transform, text mesh,
-	/// sprite, button, collider or particle system (and each text-mesh list, four long) gets a blank part of its own.
-	/// </summary>
-	private static T Wired<T>(string name, Component parent = null, bool active = true) where T : MonoBehaviour
-	{
-		GameObject holder = Blank(name, parent == null ? null : parent.gameObject);
-		holder.SetActive(false);
-		T script = holder.AddComponent<T>();
-		Type[] parts = { typeof(tk2dTextMesh), typeof(tk2dSprite), typeof(tk2dUIUpDownButton), typeof(ParticleSystem), typeof(BoxCollider) };
-		foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.GetValue(script) == null))
-		{
-			Type part = parts.FirstOrDefault(p => field.FieldType.IsAssignableFrom(p));
-			if (field.FieldType == typeof(List<tk2dTextMesh>))
-			{
-				field.SetValue(script, Enumerable.Range(0, 4).Select(i => Blank(field.Name + i, holder).AddComponent<tk2dTextMesh>()).ToList());
-			}
-			else if (field.FieldType == typeof(GameObject) || field.FieldType == typeof(Transform))
-			{
-				GameObject blank = Blank(field.Name, holder);
-				field.SetValue(script, field.FieldType == typeof(Transform) ? blank.transform : blank);
-			}
-			else if (part != null)
-			{
-				field.SetValue(script, Blank(field.Name, holder).AddComponent(part));
-			}
-		}
-		holder.SetActive(active);
-		return script;
-	}
-
-	private static GameObject Blank(string name, GameObject parent)
-	{
-		GameObject blank = new GameObject(name);
-		blank.AddComponent<Renderer>();
-		blank.transform.parent = parent == null ? null : parent.transform;
-		return blank;
 	}
 
 	private static MiniGameHUD MakeMiniGame()

@@ -46,17 +46,21 @@ public class ProfileTests : GameTest
 	[Fact]
 	public void AppSettingsReachBalancingAndHideTheSplashOverlay()
 	{
-		UseAppSettings("""{ "DailyRewardCoins": 900, "LaundryHoursFloat": 1 }""");
+		UseAppSettings("""{ "DailyRewardCoins": 900, "LaundryHoursFloat": 1, "NormalEventBalancing": [] }""");
 		new GameObject("FrameworkRunner").AddComponent<FrameworkRunner>();
 		SharedHUDManager hud = MakeHUD();
-		MakeSplash();
+		SplashHUD splash = MakeSplash();
 
 		PlayerLoop.RunFrame();
 
 		Assert.Equal(900, GameBalancing.Instance().dailyRewardCoins);
 		Assert.Equal(1f, GameBalancing.Instance().laundryHours);
 		Assert.Equal(4, GameBalancing.Instance().simpleEventReward);
+		Assert.NotNull(GameBalancing.Instance().FindEventBalancingForEventIndex(1, EventTask.EventTaskType.Simple));
 		Assert.False(hud.CheckIsShowingPopup());
+		Press(splash, "Parents_Btn");
+		PlayerLoop.RunFrames(330);
+		Assert.True(hud.CheckIsShowingPopup());
 	}
 
 	[Fact]
@@ -130,6 +134,7 @@ public class ProfileTests : GameTest
 		PlayerModule.Instance().CreatePlayer(0, "Ann", true);
 		PlayerModule.Instance().CreatePlayer(1, "Bea", true);
 		PlayerModule.Instance().CreatePlayer(2, "Cat", true);
+		PlayerModule.Instance().LoadPlayer(2);
 		ProfileScreenMgr screen = MakeProfileScreen();
 		PlayerLoop.RunFrame();
 
@@ -144,7 +149,7 @@ public class ProfileTests : GameTest
 
 		Assert.Equal(new[] { "Ann", "Cat", "Player" }, new[] { SaveModule.LoadNameForIndex(0), SaveModule.LoadNameForIndex(1), SaveModule.LoadNameForIndex(2) });
 		Assert.False(SaveModule.CheckPlayerExistAtIndex(3));
-		Assert.Equal(2, SaveModule.LoadLastPlayedProfileID());
+		Assert.Equal("Cat", SaveModule.LoadNameForIndex(SaveModule.LoadLastPlayedProfileID()));
 	}
 
 	[Fact]
@@ -340,9 +345,8 @@ public class ProfileTests : GameTest
 		splash.newGameButton = new GameObject("NewGame");
 		splash.currentProfileTextMesh = new GameObject("Profile").AddComponent<tk2dTextMesh>();
 		splash.currentProfileShadowTextMesh = new GameObject("ProfileShadow").AddComponent<tk2dTextMesh>();
-		GameObject parentsObject = new GameObject("ParentsPopup");
-		parentsObject.SetActive(false);
-		splash.parentsInfoPopup = parentsObject.AddComponent<ParentsPopup>();
+		splash.parentsInfoPopup = Wired<ParentsPopup>("ParentsPopup", null, false);
+		splash.parentsInfoPopup.draggerMenu = Wired<ParentsPopupDraggerMenu>("Dragger", splash.parentsInfoPopup);
 		splash.logosTrans = splash.facebookButton = splash.parentsButton = splash.moreGamesButton = splash.settingsButton = new GameObject("Buttons").transform;
 		splashObject.SetActive(true);
 		return splash;

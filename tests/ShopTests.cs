@@ -149,7 +149,9 @@ public class ShopTests : StoreTest
 		Item unownedHair = ItemAt(12, 5);
 		Item boughtHair = ItemAt(12, 3);
 
-		manager.ItemSelected(MakeStoreItem(ownedEyes));
+		StoreItem eyesEntry = MakeStoreItem(ownedEyes);
+		float costY = eyesEntry.costDisplayHolder.localPosition.y;
+		manager.ItemSelected(eyesEntry);
 		manager.ItemSelected(MakeStoreItem(unownedHair));
 		Assert.True(manager.TryBuyItem(boughtHair));
 
@@ -159,6 +161,26 @@ public class ShopTests : StoreTest
 		Assert.True(boughtHair.isWorn);
 		Assert.False(ItemAt(12, 4).isWorn);
 		Assert.Equal(1000, PlayerModule.Instance().coins);
+		Assert.Equal(costY, eyesEntry.costDisplayHolder.localPosition.y);
+	}
+
+	[Fact]
+	public void SalonArrowsAreLiftedToTheHudCameraOnceHoweverOftenTheSalonOpens()
+	{
+		Part<Camera>("MainCamera");
+		BeautySalonScroller scroller = Part<BeautySalonScroller>("Salon", null, false);
+		scroller.eyesGroupHolder = scroller.hairGroupHolder = scroller.skinGroupHolder = Part<Transform>("Holder", scroller).gameObject;
+		scroller.scrollLeftButton = Part<tk2dUIItem>("Left", scroller);
+		scroller.scrollRightButton = Part<tk2dUIItem>("Right", scroller);
+		scroller.gameObject.SetActive(true);
+		PlayerLoop.RunFrame();
+
+		scroller.gameObject.SetActive(false);
+		scroller.gameObject.SetActive(true);
+		PlayerLoop.RunFrame();
+
+		Assert.Equal(12000f, scroller.scrollLeftButton.transform.localPosition.y);
+		Assert.Equal(12000f, scroller.scrollRightButton.transform.localPosition.y);
 	}
 
 	private static StreetScreenMgr MakeStreet()

@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -13,7 +15,11 @@ public class WardrobeTests : StoreTest
 		PlayerModule.Instance().UserTryBuyItem(tshirt);
 
 		Assert.Same(tshirt, Assert.Single(PlayerModule.Instance().GetJustBoughtItems()));
-		PlayerModule.Instance().UserUnpackedItem(tshirt);
+		WardrobeRoom room = MakeWardrobeRoom();
+		PlayerLoop.RunFrame();
+		Assert.False(room.controlsEnabled);
+		PlayerLoop.RunFrames(30);
+		Assert.True(room.controlsEnabled);
 
 		Reload();
 		Assert.Equal(Item.BoughtState.Unpacked, ItemAt(2, 0).boughtState);
@@ -170,12 +176,57 @@ public class WardrobeTests : StoreTest
 		Assert.True(room.tutorialPopup.gameObject.activeSelf);
 	}
 
+	[Fact]
+	public void ThePhotoIsTakenAsTheFrameStandsAndThePopupsButtonsRetakeOrGoToTheAlbum()
+	{
+		SharedHUDManager hud = NewPlayer();
+		hud.topLeftButtonsBar = hud.topRightButtonsBar = hud.eventOverlay = hud.backButtonBar = Part<Transform>("Bars", hud).gameObject;
+		hud.backButton = Part<tk2dUIUpDownButton>("Back", hud);
+		Camera camera = Part<Camera>("MainCamera");
+		camera.gameObject.tag = "MainCamera";
+		camera.orthographicSize = Screen.height / 2f;
+		WardrobeRoom room = MakeWardrobeRoom();
+		PlayerLoop.RunFrame();
+
+		Press(room, "PhotoMode_Btn");
+		PlayerLoop.RunFrames(40);
+		Press(room.screenshotTaker, "Photo_Btn");
+		PlayerLoop.RunFrame();
+		Assert.True(room.photoCompletePopup.gameObject.activeSelf);
+		Texture2D taken = new Texture2D(1, 1);
+		taken.LoadImage(File.ReadAllBytes(Directory.GetFiles(saveFolder, "*.png", SearchOption.AllDirectories).Single(file => !file.Contains("_medium") && !file.Contains("_thumb"))));
+		Assert.Equal((450, 600), (taken.width, taken.height));
+
+		Press(room, "PhotoPopupRetake_Btn");
+		Assert.False(room.photoCompletePopup.gameObject.activeSelf);
+		Assert.False(hud.CheckIsShowingPopup());
+		Press(room.screenshotTaker, "Photo_Btn");
+		PlayerLoop.RunFrames(2);
+		Texture preview = room.photoCompletePopup.photoScrapPiece.photoCube.renderer.material.mainTexture;
+		Assert.True(preview != null);
+		Press(room, "PhotoPopupOK_Btn");
+		PlayerLoop.RunFrame();
+		Assert.Equal("AlbumScene", Application.loadedLevelName);
+		Assert.True(preview == null);
+	}
+
+	/// <summary>
+	/// The wardrobe scene's room woken as its scene wakes it, with blank bag, item and photo parts.
+	/// </summary>
 	private static WardrobeRoom MakeWardrobeRoom()
 	{
-		WardrobeRoom room = Part<WardrobeRoom>("WardrobeRoom", null, false);
-		room.tutorialPopup = Part<TutorialPopup>("TutorialPopup", room, false);
-		room.tutorialPopup.tutorialTitleLabel = Part<tk2dTextMesh>("Title", room.tutorialPopup);
-		room.tutorialPopup.tutorialTextLabel = Part<tk2dTextMesh>("Text", room.tutorialPopup);
+		WardrobeRoom room = Wired<WardrobeRoom>("WardrobeRoom", null, false);
+		room.tutorialHiglight = Wired<TutorialHighlight>("Highlight", room);
+		room.tutorialCoinsPopup = Wired<TutorialCoinsPopup>("CoinsPopup", room, false);
+		room.tutorialPopup = Wired<TutorialPopup>("TutorialPopup", room, false);
+		room.shoppingBagPrefab = Wired<ShoppingBag>("ShoppingBag").gameObject;
+		room.shoppingItemPrefab = Wired<ShoppingItemFlyer>("ShoppingItem").gameObject;
+		room.screenshotTaker = Wired<ScreenshotTaker>("ScreenshotTaker", room, false);
+		room.screenshotTaker.tutorialHighlight = room.tutorialHiglight;
+		room.screenshotTaker.messageObject = room.gameObject;
+		room.screenshotTaker.gameObject.SetActive(true);
+		room.photoCompletePopup = Wired<WardrobePhotoPopup>("PhotoPopup", room, false);
+		room.photoCompletePopup.photoScrapPiece = Wired<AlbumScrapPiece>("Photo", room.photoCompletePopup);
 		room.gameObject.SetActive(true);
 		return room;
 	}
