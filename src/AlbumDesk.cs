@@ -71,8 +71,7 @@ public class AlbumDesk : MonoBehaviour
 
     private void ScaleForDevice()
     {
-        float scaler = ResolutionHelper.ScaleUpWide();
-        deviceScaler = scaler;
+        deviceScaler = ResolutionHelper.ScaleUpWide();
     }
     #endregion
     

@@ -64,7 +64,7 @@ public class BeautySalonScroller : MonoBehaviour {
 			}
 			Vector3 currentPosition = activeScrollingHolder.transform.localPosition;
 			// Velocity is in local units per frame, so the scroll speed follows the frame rate.
-			float newPosXValue = (float)(currentPosition.x + currentVelocity);
+			float newPosXValue = currentPosition.x + currentVelocity;
 			
 			// The position is clamped to the scroll range, but velocity keeps decaying even while
 			// the holder is pinned at an edge.
@@ -202,7 +202,7 @@ public class BeautySalonScroller : MonoBehaviour {
 	
 	void SetVelocity(float swipeMagnitude)
 	{
-		currentVelocity = (float)(swipeMagnitude) * touchToMoveModifier;
+		currentVelocity = swipeMagnitude * touchToMoveModifier;
 		// Normalised to a 1024-pixel-wide screen, e.g. a 10-pixel drag with modifier 6 on a
 		// 2048-wide screen gives 30, under the cap of 40.
 		currentVelocity = currentVelocity * 1024f / Screen.width;

@@ -67,7 +67,7 @@ public class CreateCalendar : MonoBehaviour
 	private void PopulateDateTextMeshes()
 	{
 		int dayOfMonth = this.calendar.GetDayOfMonth(this.dateToday);
-		DateTime time = this.dateToday.AddDays((double)(-(double)(dayOfMonth - 1)));
+		DateTime time = this.dateToday.AddDays(-(dayOfMonth - 1));
 		DayOfWeek dayOfWeek = this.calendar.GetDayOfWeek(time);
 		this.dayStartIndex = 0;
 		switch (dayOfWeek)
@@ -140,6 +140,5 @@ public class CreateCalendar : MonoBehaviour
 		yield return new WaitForSeconds(0.01f);
 		shadowText.color = Color.black;
 		shadowText.Commit();
-		yield break;
 	}
 }

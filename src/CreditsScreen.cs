@@ -40,7 +40,7 @@ public class CreditsScreen : MonoBehaviour {
 			newLine.name = "Credits_" + counter2;
 			newLine.transform.parent = creditsHolder;
 			newLine.transform.localPosition = new Vector3(0, counter2 * -creditsGap, 0);
-			tk2dTextMesh lineLabel = newLine.GetComponent<tk2dTextMesh>() as tk2dTextMesh;
+			tk2dTextMesh lineLabel = newLine.GetComponent<tk2dTextMesh>();
 			lineLabel.text = line;
 			lineLabel.Commit();
 		}

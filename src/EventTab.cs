@@ -134,7 +134,7 @@ public class EventTab : MonoBehaviour {
             Vector2 pos = UtilityFunctions.GetSpreadXYPositionFromCentre(icons, totaltags, 0, 30, 28, -56);
             // With two or fewer tags, the icons stay on a single row at y 0.
             if (totaltags <= 2)
-                pos.y = pos.y = 0;
+                pos.y = 0;
             
             obj.transform.localPosition = new Vector3(pos.x, pos.y, 0);
             DressCodeIcon dressCodeIcon = obj.GetComponent<DressCodeIcon>();

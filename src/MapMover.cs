@@ -53,7 +53,7 @@ public class MapMover : MonoBehaviour
         
         // Example: distancePerPage 1000 and x -1400 give d 1.4, which rounds to page 1, so
         // snapTarget is -1000.
-        float d = (float)currentX / (float)distancePerPage;
+        float d = currentX / distancePerPage;
         currentMenuPage = ((int)Mathf.Round(d)) % numSlots;
         
         snapTarget = currentMenuPage * -distancePerPage;

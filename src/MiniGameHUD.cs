@@ -131,7 +131,7 @@ public class MiniGameHUD : MonoBehaviour {
             // Builds SelectPowerUp0_Btn to SelectPowerUp3_Btn, so an index of 4 or more would have
             // no handler.
             btn.SendMessageOnClickMethodName = "SelectPowerUp" + i + "_Btn";
-            tk2dSprite buttonSprite = (tk2dSprite)btn.transform.FindChild("UpButton").GetComponent<tk2dSprite>();
+            tk2dSprite buttonSprite = btn.transform.FindChild("UpButton").GetComponent<tk2dSprite>();
             buttonSprite.SetSprite(powerup.spriteName);
 
             tk2dTextMesh newLabel = newObject.transform.FindChild("Text").gameObject.GetComponent<tk2dTextMesh>();

@@ -74,8 +74,6 @@ public class ParentsPopup : MonoBehaviour
 		underscoreTextMeshDown.transform.localScale = vec;
 		Debug.Log("Parents linkwidth: " + linkTextWidth + ", underscores: " + underscoreTextWidth);
 	
-		Vector3 posVec = linkHolder.localPosition;
-		linkHolder.localPosition = posVec;
 		
 		
 	}

@@ -59,7 +59,7 @@ public class ShopScroller : MonoBehaviour {
 			Vector3 currentPosition = viewCamera.transform.localPosition;
 			// Velocity is subtracted, so the camera moves against the drag and the content follows
 			// the finger.
-			float newPosXValue = (float)(currentPosition.x - currentVelocity);
+			float newPosXValue = currentPosition.x - currentVelocity;
 			
 			if (newPosXValue < minScrollPosX)
 			{
@@ -99,7 +99,7 @@ public class ShopScroller : MonoBehaviour {
 	
 	void SetVelocity(float swipeMagnitude)
 	{
-		currentVelocity = (float)(swipeMagnitude) * touchToMoveModifier;
+		currentVelocity = swipeMagnitude * touchToMoveModifier;
 		// The same normalisation, e.g. an 8-pixel drag with modifier 4 on a 512-wide screen gives
 		// 64, capped at 20.
 		currentVelocity = currentVelocity * 1024f / Screen.width;

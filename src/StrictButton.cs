@@ -62,7 +62,7 @@ public class StrictButton : MonoBehaviour {
 		
 		// TestHit raycasts against this collider, so a box 0.2 deep is added when none exists.
 		if(collider == null) {
-			BoxCollider myCollider = gameObject.AddComponent<BoxCollider>() as BoxCollider;
+			BoxCollider myCollider = gameObject.AddComponent<BoxCollider>();
 			Vector3 size = myCollider.size;
 			size.z = 0.2f;
 			myCollider.size = size;

@@ -37,8 +37,7 @@ public class WardrobeRoom : MonoBehaviour
         // Instance is set in Awake so other scripts can reach the room from their Start.
         Instance = this;
 
-        NavModule module = NavModule.Instance();
-        module.currentScene = NavModule.SceneType.Wardrobe;
+        NavModule.Instance().currentScene = NavModule.SceneType.Wardrobe;
     }
 
     //

@@ -384,8 +384,7 @@ public class WorldModule
 				foreach (Cupboard cupboard in _cupboards) {
 
 						for ( int i = 0; i < cupboard.categories.Length; i++) {
-								Cupboard.CupboardCategory catCat = cupboard.categories[i];
-								if (catCat == category) {
+								if (cupboard.categories[i] == category) {
 										return cupboard;
 								}
 						}
@@ -402,8 +401,7 @@ public class WorldModule
 		{
 				foreach (Cupboard cupboard in _cupboards) {
 						for ( int i = 0; i < cupboard.categories.Length; i++) {
-								Cupboard.CupboardCategory catCat = cupboard.categories[i];
-								if (catCat == category) {
+								if (cupboard.categories[i] == category) {
 										return i;
 								}
 						}
