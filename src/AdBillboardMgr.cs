@@ -19,7 +19,7 @@ public class AdBillboardMgr : MonoBehaviour
 		// gives 1.78.
 		float ratio = (float)Screen.width / (float)Screen.height;
 		
-		if( ratio < 1.49f ) // ipad
+		if( ratio < ResolutionHelper.baseRatio ) // ipad
 		{
 			bkrdPlane.renderer.material.mainTexture	= iPadTexture;
 			bkrdPlane.transform.localScale 			= new Vector3(0.195f, 1f, 0.2f);

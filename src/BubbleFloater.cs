@@ -36,7 +36,7 @@ public class BubbleFloater : MonoBehaviour
         // rather than invisible.
         cargs.Add("from", 1f);
         cargs.Add("to", 0.3f);
-        cargs.Add("time", 2.0f);
+        cargs.Add("time", time);
         cargs.Add("easeType", "linear");
         cargs.Add("onupdatetarget", gameObject);
         cargs.Add("onupdate", "UpdateValue");

@@ -124,7 +124,7 @@ public class GamePackage
 	{
 		// Slot n holds the tag with enum value n, so this count must cover every Item.ItemTag
 		// value. Otherwise FindTagDataForTag logs and returns null.
-		int numTags = 33;
+		int numTags = (int)Item.ItemTag.NumTags;
 		alltagsData = new ItemTagData[numTags];
 		
 		for (int n = 0; n < alltagsData.Length; n++)

@@ -155,12 +155,11 @@ public class MiniGameHUD : MonoBehaviour {
         // Game music resumes only after the result jingle has played out.
         StartCoroutine(UnpauseMusic(audioTime));
 
-        // 0 is PowerUpType.None, reported when no power-up was active.
         if(activePowerUp != null)
         {
             PlayerModule.Instance().UserFinishedMiniGame(score, shoeCaughtMissedRatio, caughtPowerUpCount, (int)activePowerUp.type);
         }else{
-            PlayerModule.Instance().UserFinishedMiniGame(score, shoeCaughtMissedRatio, caughtPowerUpCount, 0);
+            PlayerModule.Instance().UserFinishedMiniGame(score, shoeCaughtMissedRatio, caughtPowerUpCount, (int)MiniGamePowerUp.PowerUpType.None);
         }
         
         // Checked after UserFinishedMiniGame, so it sees the played count as that call leaves it.

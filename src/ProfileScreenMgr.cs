@@ -338,8 +338,8 @@ public class ProfileScreenMgr : MonoBehaviour
 			return;
 		}
 		
-		// Matches numSlots; a full set cannot create another profile.
-		if (activeProfiles.Count == 4) 
+		// A full set cannot create another profile.
+		if (activeProfiles.Count == numSlots) 
 		{
 			return;
 		}

@@ -518,7 +518,7 @@ public class SaveModule {
 		ES2.Delete(index+"/");
 
 		//update later indices
-		for(int i=index+1; i<4; i++)
+		for(int i=index+1; i<ProfileScreenMgr.numSlots; i++)
 		{
 			// Only profiles whose player.txt exists are moved, so a gap in the later slots is
 			// skipped rather than renamed.

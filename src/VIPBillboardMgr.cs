@@ -300,7 +300,7 @@ public class VIPBillboardMgr : MonoBehaviour
 		// tablet layout.
 		float ratio = (float)Screen.width / (float)Screen.height;
 		
-		if(ratio < 1.49f)
+		if(ratio < ResolutionHelper.baseRatio)
 		{
 			bkrdPlane.renderer.material.mainTexture = iPadTexture;
 			bkrdPlane.transform.localScale = new Vector3 (0.2f, 1f, 0.187f);
