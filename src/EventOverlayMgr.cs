@@ -451,7 +451,7 @@ public class EventOverlayMgr : MonoBehaviour {
         sideBarArrowSprite.transform.localScale = s;
 
         Vector3 p = sideBarArrowSprite.transform.localPosition;
-        p.x = tabFirstY;
+        p.x = 197;
         sideBarArrowSprite.transform.localPosition = p;
     }
 
