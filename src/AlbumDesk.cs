@@ -148,11 +148,11 @@ public class AlbumDesk : MonoBehaviour
             DestroyImmediate(childObject);
         }
 
-        ArrayList albumScrapsForLeft = PlayerModule.Instance().GetAlbumScrapsForPage(page);
+        ArrayList albumScrapsForPage = PlayerModule.Instance().GetAlbumScrapsForPage(page);
         
         currentPageScrapPieces = new ArrayList();
 
-        foreach (AlbumScrap albumScrap in albumScrapsForLeft)
+        foreach (AlbumScrap albumScrap in albumScrapsForPage)
         {
             // Stack scraps are left out of currentPageScrapPieces, so the cap, z renumbering and
             // background checks never see them.

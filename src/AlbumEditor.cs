@@ -184,9 +184,9 @@ public class AlbumEditor : MonoBehaviour
 		photoStackHolder.localPosition = new Vector3(photoStackDragStart, photoStackHolder.localPosition.y, albumGearHolder.localPosition.z);
 		
 		//destroy any scrap menu items, ie not the add button
-		for(int obj = photoStackHolder.childCount; obj > 0; obj--)
+		for(int i = photoStackHolder.childCount; i > 0; i--)
 		{
-			GameObject toDelete = photoStackHolder.GetChild(obj-1).gameObject;
+			GameObject toDelete = photoStackHolder.GetChild(i-1).gameObject;
 			Object.DestroyImmediate(toDelete);
 		}	
 		photoStackItemCount = 0;
@@ -224,9 +224,9 @@ public class AlbumEditor : MonoBehaviour
 	/// </summary>
 	void AdjustPositionsOnPhotoStack()
 	{
-		for(int obj = 0; obj < photoStackHolder.childCount; obj++)
+		for(int i = 0; i < photoStackHolder.childCount; i++)
 		{
-			AlbumScrapPiece aPiece = photoStackHolder.GetChild(obj).gameObject.GetComponent<AlbumScrapPiece>();
+			AlbumScrapPiece aPiece = photoStackHolder.GetChild(i).gameObject.GetComponent<AlbumScrapPiece>();
 			if(aPiece.menuIndex > selectedAlbumGearScrapPiece.menuIndex)
 			{
 				aPiece.menuIndex--;
@@ -312,9 +312,9 @@ public class AlbumEditor : MonoBehaviour
 		albumGearHolder.localPosition = new Vector3(albumGearHolder.localPosition.x, albumGearMenuDragStart, albumGearHolder.localPosition.z);
 		
 		//destroy any scrap menu items, ie not the add button
-		for(int obj = albumGearHolder.childCount; obj > 0; obj--)
+		for(int i = albumGearHolder.childCount; i > 0; i--)
 		{
-			GameObject toDelete = albumGearHolder.GetChild(obj-1).gameObject;
+			GameObject toDelete = albumGearHolder.GetChild(i-1).gameObject;
 			Object.DestroyImmediate(toDelete);
 		}		
 		albumGearItemCount = 0;

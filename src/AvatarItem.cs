@@ -50,9 +50,9 @@ public class AvatarItem : MonoBehaviour
 		if(wearingHeels)
 		{
 			// Every "a" in the file name becomes "b" to give the heels sprite name.
-			string aFileName = myItem.fileName.Replace("a", "b");
+			string heelsFileName = myItem.fileName.Replace("a", "b");
 
-			itemSprite.SetSprite(aFileName);
+			itemSprite.SetSprite(heelsFileName);
 		}
 		else
 		{

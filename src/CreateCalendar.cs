@@ -43,8 +43,8 @@ public class CreateCalendar : MonoBehaviour
 
 	private void SetCurrentDateTextMesh()
 	{
-		string arg = Language.Get("MONTH_" + this.dateToday.Month);
-		this.currentDateTextMesh.text = this.dateToday.Year + " " + arg;
+		string monthName = Language.Get("MONTH_" + this.dateToday.Month);
+		this.currentDateTextMesh.text = this.dateToday.Year + " " + monthName;
 		this.currentDateTextMesh.Commit();
 	}
 
@@ -67,8 +67,8 @@ public class CreateCalendar : MonoBehaviour
 	private void PopulateDateTextMeshes()
 	{
 		int dayOfMonth = this.calendar.GetDayOfMonth(this.dateToday);
-		DateTime time = this.dateToday.AddDays(-(dayOfMonth - 1));
-		DayOfWeek dayOfWeek = this.calendar.GetDayOfWeek(time);
+		DateTime firstOfMonth = this.dateToday.AddDays(-(dayOfMonth - 1));
+		DayOfWeek dayOfWeek = this.calendar.GetDayOfWeek(firstOfMonth);
 		this.dayStartIndex = 0;
 		switch (dayOfWeek)
 		{
@@ -112,8 +112,8 @@ public class CreateCalendar : MonoBehaviour
 				this.todayDateShadowTextMesh.transform.parent = this.dateOfMonthTextMeshList[i].transform;
 				this.todayDateShadowTextMesh.transform.localPosition = new Vector3(2f, -2f, 1f);
 				this.todayDateShadowTextMesh.Commit();
-				tk2dSprite component = this.dateOfMonthTextMeshList[i].transform.parent.GetComponent<tk2dSprite>();
-				component.SetSprite("dailyRewards_Calendar_tile_today");
+				tk2dSprite tileSprite = this.dateOfMonthTextMeshList[i].transform.parent.GetComponent<tk2dSprite>();
+				tileSprite.SetSprite("dailyRewards_Calendar_tile_today");
 			}
 			this.dateOfMonthTextMeshList[i].Commit();
 		}

@@ -19,11 +19,11 @@ public class CreditsScreen : MonoBehaviour {
 
 		Localiser.DoTextLocalisations(gameObject);
 
-		int counter2 = 0;
+		int lineIndex = 0;
 		// Reads Credits keys "0", "1" and so on until a MISSING LANG result; 1000 caps the loop.
-		for(counter2 = 0; counter2 < 1000; counter2++) {
-			string line = Language.Get("" + counter2, "Credits");
-			Debug.Log("Credits line " + counter2 + " is " + line);
+		for(lineIndex = 0; lineIndex < 1000; lineIndex++) {
+			string line = Language.Get("" + lineIndex, "Credits");
+			Debug.Log("Credits line " + lineIndex + " is " + line);
 			// [%blank] marks an empty spacer line that still takes a row.
 			if(line.Contains("[%blank]")) {
 				line = "";
@@ -37,17 +37,17 @@ public class CreditsScreen : MonoBehaviour {
 			}
 			
 			GameObject newLine = Instantiate(creditsLinePrefab) as GameObject;
-			newLine.name = "Credits_" + counter2;
+			newLine.name = "Credits_" + lineIndex;
 			newLine.transform.parent = creditsHolder;
-			newLine.transform.localPosition = new Vector3(0, counter2 * -creditsGap, 0);
+			newLine.transform.localPosition = new Vector3(0, lineIndex * -creditsGap, 0);
 			tk2dTextMesh lineLabel = newLine.GetComponent<tk2dTextMesh>();
 			lineLabel.text = line;
 			lineLabel.Commit();
 		}
-		Debug.Log("Total credits lines is " + counter2);
+		Debug.Log("Total credits lines is " + lineIndex);
 
 		// Line n sits at -50n. For example, 30 lines give limits 165 to 1500.
-		draggerMenu.SetScrollLimits(scrollStart, counter2 * creditsGap);
+		draggerMenu.SetScrollLimits(scrollStart, lineIndex * creditsGap);
 		
 	}
 

@@ -250,11 +250,11 @@ public class EventOverlayMgr : MonoBehaviour {
     //
     public void AddEventTab(EventTask newEventTask) {
 
-        GameObject obj = Instantiate(eventTabPrefab) as GameObject;
-        obj.name = "EventTab_" + newEventTask.eventName;
-        obj.transform.parent = tabsHolder;
-        obj.transform.localScale = new Vector3(1, 1, 1);
-        EventTab eventTab = obj.GetComponent<EventTab>();
+        GameObject newTabObject = Instantiate(eventTabPrefab) as GameObject;
+        newTabObject.name = "EventTab_" + newEventTask.eventName;
+        newTabObject.transform.parent = tabsHolder;
+        newTabObject.transform.localScale = new Vector3(1, 1, 1);
+        EventTab eventTab = newTabObject.GetComponent<EventTab>();
         eventTab.SetupForEventTask(newEventTask);
         eventTabs.Add(eventTab);
     

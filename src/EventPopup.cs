@@ -111,14 +111,14 @@ public class EventPopup : MonoBehaviour {
 
         foreach (Item.ItemTag tag in eventTask.itemTags) {
 
-            GameObject obj = Instantiate(dressCodeIconPrefab) as GameObject;
-            obj.transform.parent = dressCodeIconHolder;
+            GameObject newIconObject = Instantiate(dressCodeIconPrefab) as GameObject;
+            newIconObject.transform.parent = dressCodeIconHolder;
 
             // The icons are spread across 160 units, centred.
             float x = UtilityFunctions.GetSpreadXPositionFromCentre(160, icons, eventTask.itemTags.Length, 0);
-            obj.transform.localPosition = new Vector3(x, 0, 0);
-            obj.transform.localScale = new Vector3(0.9f, 0.9f, 1);
-            DressCodeIcon dressCodeIcon = obj.GetComponent<DressCodeIcon>();
+            newIconObject.transform.localPosition = new Vector3(x, 0, 0);
+            newIconObject.transform.localScale = new Vector3(0.9f, 0.9f, 1);
+            DressCodeIcon dressCodeIcon = newIconObject.GetComponent<DressCodeIcon>();
 
             // start showing it
             dressCodeIcon.SetupForItemTag(tag, true, new Color((float)50/(float)255, (float)50/(float)255, (float)160/(float)255, 1)); 
@@ -146,20 +146,20 @@ public class EventPopup : MonoBehaviour {
 
             // Alarm events move the description up to 200 and the dress code down to -135 to make
             // room for the timer. Other events use 130 and -110.
-            Vector3 timeLabelPosition = eventDescription.transform.localPosition;
-            timeLabelPosition.y = 200;
+            Vector3 descriptionPosition = eventDescription.transform.localPosition;
+            descriptionPosition.y = 200;
             dressCodeHolder.localPosition = new Vector3(0, -135, -1);
-            eventDescription.transform.localPosition = timeLabelPosition;
+            eventDescription.transform.localPosition = descriptionPosition;
 
             Debug.Log("Starting timer for event " + eventTask.eventName);
 
             UpdateAlarmEventTimer();
         } else {
 
-            Vector3 timeLabelPosition = eventDescription.transform.localPosition;
-            timeLabelPosition.y = 130;
+            Vector3 descriptionPosition = eventDescription.transform.localPosition;
+            descriptionPosition.y = 130;
             dressCodeHolder.localPosition = new Vector3(0, -110, -1);
-            eventDescription.transform.localPosition = timeLabelPosition;
+            eventDescription.transform.localPosition = descriptionPosition;
 
             timerHolder.SetActive(false);
         }

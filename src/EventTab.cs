@@ -125,19 +125,19 @@ public class EventTab : MonoBehaviour {
         int icons = 0;
         int totaltags = eventTask.itemTags.Length;
         foreach (Item.ItemTag tag in eventTask.itemTags) {
-            GameObject obj = Instantiate(dressCodeIconPrefab) as GameObject;
-            obj.name = "Icon_" + tag;
-            obj.transform.parent = dressCodeIconHolder;
+            GameObject newIconObject = Instantiate(dressCodeIconPrefab) as GameObject;
+            newIconObject.name = "Icon_" + tag;
+            newIconObject.transform.parent = dressCodeIconHolder;
 
-            obj.transform.localScale = new Vector3(0.8f, 0.8f, 1);
+            newIconObject.transform.localScale = new Vector3(0.8f, 0.8f, 1);
 
             Vector2 pos = UtilityFunctions.GetSpreadXYPositionFromCentre(icons, totaltags, 0, 30, 28, -56);
             // With two or fewer tags, the icons stay on a single row at y 0.
             if (totaltags <= 2)
                 pos.y = 0;
             
-            obj.transform.localPosition = new Vector3(pos.x, pos.y, 0);
-            DressCodeIcon dressCodeIcon = obj.GetComponent<DressCodeIcon>();
+            newIconObject.transform.localPosition = new Vector3(pos.x, pos.y, 0);
+            DressCodeIcon dressCodeIcon = newIconObject.GetComponent<DressCodeIcon>();
             dressCodeIcon.SetupForItemTag(tag, false);
 
             // Completion ticks are shown only for accepted tasks.

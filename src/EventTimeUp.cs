@@ -9,10 +9,10 @@ public class EventTimeUp : MonoBehaviour {
         AudioController.Play("Fail popup music_sound");
 
         // late
-        string str = Language.Get("EVENT_LATE");
+        string lateText = Language.Get("EVENT_LATE");
         // The task title replaces the [%eventname] placeholder in the localised text.
-        str = str.Replace("[%eventname]", eventTask.GetInviteTitle());
-        eventTitle.text = str;
+        lateText = lateText.Replace("[%eventname]", eventTask.GetInviteTitle());
+        eventTitle.text = lateText;
         eventTitle.Commit();
     }
 

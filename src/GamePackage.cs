@@ -346,9 +346,9 @@ public class GamePackage
 			if( bannedTags != null && bannedTags.Length > 0)
 			{
 				bool goodBye = false;
-				foreach( Item.ItemTag safetyTag in bannedTags)
+				foreach( Item.ItemTag bannedTag in bannedTags)
 				{
-					if( possibleTag == safetyTag)
+					if( possibleTag == bannedTag)
 					{
 						FindTagLog("That tag is banned!"+possibleTag);
 						goodBye = true;
@@ -470,9 +470,9 @@ public class GamePackage
 						if( bannedTags != null &&  bannedTags.Length > 0)
 						{
 							bool banned = false;
-							foreach( Item.ItemTag safetyTag in bannedTags)
+							foreach( Item.ItemTag bannedTag in bannedTags)
 							{
-								if( possibleTag == safetyTag)
+								if( possibleTag == bannedTag)
 								{
 									Debug.Log("That tag is banned!"+possibleTag);
 									banned = true;

@@ -49,11 +49,11 @@ public class InGameAd : MonoBehaviour
 	public void ResizePanel()
 	{
     
-        float platformWidth = igaPanel.texture.width;
-        float platformHeight = igaPanel.texture.height;
-        float ratio = platformWidth/platformHeight;
+        float textureWidth = igaPanel.texture.width;
+        float textureHeight = igaPanel.texture.height;
+        float ratio = textureWidth/textureHeight;
            
-        Debug.Log("InGameAd texture size is:" + platformWidth + ", " + platformHeight + ". Ratio:" + ratio);
+        Debug.Log("InGameAd texture size is:" + textureWidth + ", " + textureHeight + ". Ratio:" + ratio);
 
         // determine panel type for scaler - wide textures use the panel width
         float panelWidth = 0.184f;

@@ -932,17 +932,17 @@ public class Item {
 	
 	public static string GetDressCodeTextForTag(ItemTag tag)
 	{
-		string trimmedName = GetDressCodeSpriteNameForTag(tag);
+		string spriteName = GetDressCodeSpriteNameForTag(tag);
 		// The sprite name also serves as the Language key.
-		string clothName = Language.Get(trimmedName);
+		string clothName = Language.Get(spriteName);
 		return clothName;
 	}
 	
 	public static string GetDressCodeTutorialTextForTag(ItemTag tag)
 	{
-		string trimmedName = GetDressCodeSpriteNameForTag(tag);
+		string spriteName = GetDressCodeSpriteNameForTag(tag);
 		// For a hat tag the key is "dcicon_t_hat_tutorial".
-		string clothName = Language.Get(trimmedName + "_tutorial");
+		string clothName = Language.Get(spriteName + "_tutorial");
 		return clothName;
 	}
 }

@@ -222,17 +222,17 @@ public class MiniGameHUD : MonoBehaviour {
         {
             // Two hands, mirrored 90 units either side of the basket. As children of the basket
             // they move with it.
-            GameObject temp                 = Instantiate(tutorialSwipePrefab) as GameObject;
-            temp.transform.parent           = basketTrans;
-            temp.transform.localPosition    = new Vector3(-90, 0, -120);
-            TutorialSwipe swipeClass        = temp.GetComponent<TutorialSwipe>();
-            swipeClass.StartSwiping(0, 3);  // note, this hand thing doesn't actually do anything to the gameplay, it's just a visual reminder
+            GameObject leftHand             = Instantiate(tutorialSwipePrefab) as GameObject;
+            leftHand.transform.parent       = basketTrans;
+            leftHand.transform.localPosition = new Vector3(-90, 0, -120);
+            TutorialSwipe leftSwipe         = leftHand.GetComponent<TutorialSwipe>();
+            leftSwipe.StartSwiping(0, 3);  // note, this hand thing doesn't actually do anything to the gameplay, it's just a visual reminder
 
-            GameObject temp2                 = Instantiate(tutorialSwipePrefab) as GameObject;
-            temp2.transform.parent           = basketTrans;
-            temp2.transform.localPosition    = new Vector3(90, 0, -120);
-            TutorialSwipe swipeClass2        = temp2.GetComponent<TutorialSwipe>();
-            swipeClass2.StartSwiping(1, 3);
+            GameObject rightHand            = Instantiate(tutorialSwipePrefab) as GameObject;
+            rightHand.transform.parent      = basketTrans;
+            rightHand.transform.localPosition = new Vector3(90, 0, -120);
+            TutorialSwipe rightSwipe        = rightHand.GetComponent<TutorialSwipe>();
+            rightSwipe.StartSwiping(1, 3);
         }
     }
     

@@ -55,10 +55,10 @@ public class ParentsPopup : MonoBehaviour
 		
 		// The scroll range runs from startPosY up by -txtHeight units, which is 300 with the value
 		// above.
-		float maxY = startPosY; 
+		float minY = startPosY; 
 		
 		// set the scroll limits
-		draggerMenu.SetScrollLimits(maxY, maxY + -txtHeight);
+		draggerMenu.SetScrollLimits(minY, minY + -txtHeight);
 		
 		// set the underscore size
 		float linkTextWidth = parentsTextMesh.GetMeshDimensionsForString(linkTextMesh.text).x;

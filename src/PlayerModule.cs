@@ -775,12 +775,12 @@ public class PlayerModule
 		
 		//Need to update wear layers for all beneath it
 		ArrayList wornItems = GetWornItems();
-		foreach (Item item2 in wornItems)
+		foreach (Item wornItem in wornItems)
 		{
-			if (item2.itemType == item.itemType && item2.wornLayerZ < item.wornLayerZ)
+			if (wornItem.itemType == item.itemType && wornItem.wornLayerZ < item.wornLayerZ)
 			{
-				item2.AdjustWearLayer();
-				SaveModule.SaveItemWearLayer(item2);
+				wornItem.AdjustWearLayer();
+				SaveModule.SaveItemWearLayer(wornItem);
 			}
 		}
 		
@@ -958,9 +958,9 @@ public class PlayerModule
 			
 			// Hours are converted to whole minutes with truncation. For example, 1.5 hours gives
 			// 90 minutes.
-			int oneDayNotification = UtilityFunctions.ScheduleNotificationMinutes(Language.Get("LAUNDRY_NOTIFICATION"), string.Empty,
+			int newLaundryNotifyID = UtilityFunctions.ScheduleNotificationMinutes(Language.Get("LAUNDRY_NOTIFICATION"), string.Empty,
 				(int)(GameBalancing.Instance().laundryHours * 60f), UtilityFunctions.GetNewNotificationID());
-			SaveModule.SaveLaundryNotificationID(oneDayNotification);
+			SaveModule.SaveLaundryNotificationID(newLaundryNotifyID);
 		}
 		
 		completedEventToday = true;
@@ -1931,8 +1931,8 @@ public class PlayerModule
 		Debug.LogWarning("Skipping intro tutorial!");
 		
 		//Skip the first tutorial
-		int subtractCoins = GameBalancing.Instance().startRich ? 100000 : (GameBalancing.Instance().startPoor ? 10 : GameBalancing.Instance().tutorialCoinsAwarded);
-		AddCoins(subtractCoins, false);
+		int awardedCoins = GameBalancing.Instance().startRich ? 100000 : (GameBalancing.Instance().startPoor ? 10 : GameBalancing.Instance().tutorialCoinsAwarded);
+		AddCoins(awardedCoins, false);
 		completedTutorials = 1;
 		SaveModule.SaveCompletedTutorials();
 	}

@@ -196,7 +196,7 @@ public class ProfileScreenMgr : MonoBehaviour
 		
 		// deal with resaving last played profile
 		
-		int x = SaveModule.LoadLastPlayedProfileID();
+		int lastPlayedIndex = SaveModule.LoadLastPlayedProfileID();
 		
 		int count = 0;
 		
@@ -210,15 +210,15 @@ public class ProfileScreenMgr : MonoBehaviour
 		
 		// A last played profile after the deleted one moved down a slot. When the deleted one (or
 		// none) was last played, count - 1 is stored, which is -1 once no profiles remain.
-		if (x > deletedIndex)
+		if (lastPlayedIndex > deletedIndex)
 		{
-			x--;
+			lastPlayedIndex--;
 		}
-		else if (x == deletedIndex || x < 0)
+		else if (lastPlayedIndex == deletedIndex || lastPlayedIndex < 0)
 		{
-			x = count-1;
+			lastPlayedIndex = count-1;
 		}
-		SaveModule.SaveLastPlayedProfileID(x);
+		SaveModule.SaveLastPlayedProfileID(lastPlayedIndex);
 	}
 	
 	void SetProfileDraggerScrollLimits()

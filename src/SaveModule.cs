@@ -271,14 +271,14 @@ public class SaveModule {
 	{
 		if(!ES2.Exists(GetGeneralDataTagPath(iapBoughtCountsTag)))
 		{
-			int[] ar = new int[4];
+			int[] boughtCounts = new int[4];
 			
-			for(int i=0; i <ar.Length; i++)
+			for(int i=0; i <boughtCounts.Length; i++)
 			{
-				ar[i] = 0;
+				boughtCounts[i] = 0;
 			}
 			
-			return ar;
+			return boughtCounts;
 		}
 		
 		return ES2.LoadArray<int>(GetGeneralDataTagPath(iapBoughtCountsTag));
@@ -1073,11 +1073,11 @@ public class SaveModule {
 	public static ArrayList LoadScraps()
 	{
 		Debug.Log("SaveModule: Loading scraps");
-		ArrayList loadedItems = new ArrayList();
+		ArrayList loadedScraps = new ArrayList();
 		
 		if(!ES2.Exists(GetScrapsFolder()))
 		{
-			return loadedItems;
+			return loadedScraps;
 		}
 		
 		string[] loadedFiles = ES2.GetFiles(GetScrapsFolder());
@@ -1120,7 +1120,7 @@ public class SaveModule {
 			}
 
 			int page = 0;
-			Vector3 itemPosition = Vector3.zero;
+			Vector3 pagePos = Vector3.zero;
 			Vector2 scale = Vector2.zero;
 			float rotation = 0f;
 			
@@ -1155,7 +1155,7 @@ public class SaveModule {
 				
 				if(ES2.Exists(GetScrapTagPath(loadedFiles[i], positionTag)))
 				{
-					itemPosition = ES2.Load<Vector3>(GetScrapTagPath(loadedFiles[i], positionTag));
+					pagePos = ES2.Load<Vector3>(GetScrapTagPath(loadedFiles[i], positionTag));
 				}
 				
 				if(ES2.Exists(GetScrapTagPath(loadedFiles[i], scaleTag)))
@@ -1171,12 +1171,12 @@ public class SaveModule {
 
 			// The file name, which is the scrap id, is passed through so later saves write back to
 			// the same file.
-			scrap.LoadInAlbum((AlbumScrap.ScrapType)type, scrapName, spriteName, isPhotoStack, page, itemPosition, scale, rotation, createTime, filename);
+			scrap.LoadInAlbum((AlbumScrap.ScrapType)type, scrapName, spriteName, isPhotoStack, page, pagePos, scale, rotation, createTime, filename);
 			
-			loadedItems.Add(scrap);
+			loadedScraps.Add(scrap);
 		}
 		
-		return loadedItems;
+		return loadedScraps;
 	}
 	
 	public static void SaveShopState(Shop shop)

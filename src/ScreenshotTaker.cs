@@ -75,8 +75,8 @@ public class ScreenshotTaker : MonoBehaviour
       if (focusTrans != null)
       {
         frameGuide.position = new Vector3 (focusTrans.position.x, focusTrans.position.y + 10, frameGuide.position.z);
-        float halfScale = 1.5f * focusTrans.localScale.x;
-        frameGuide.localScale = new Vector3 (halfScale, halfScale, 1.0f);
+        float frameScale = 1.5f * focusTrans.localScale.x;
+        frameGuide.localScale = new Vector3 (frameScale, frameScale, 1.0f);
       }
       UpdateFrameRect ();
     }

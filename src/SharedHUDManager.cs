@@ -450,7 +450,7 @@ public class SharedHUDManager : MonoBehaviour
 		Vector3 targetPos = moneyBarMgr.diamondsSprite.transform.position;
 		targetPos.z = startPos.z;
 		
-		for(int coinCount = 0; coinCount < diamondAmount; ++coinCount)
+		for(int diamondCount = 0; diamondCount < diamondAmount; ++diamondCount)
 		{
 			// spawn a coin and animate
 			GameObject diamond = (GameObject)Instantiate(animatedDiamondPrefab, startPos, Quaternion.identity);

@@ -211,10 +211,10 @@ public class ShoeCatcherManager : MonoBehaviour
     {
         StopGame();
 		// Integer ratio: 7 caught and 3 missed gives 2. No misses gives 1.
-		int finalScore = missedShoeCount != 0 ? caughtShoeCount / missedShoeCount : 1;
+		int shoeCaughtMissedRatio = missedShoeCount != 0 ? caughtShoeCount / missedShoeCount : 1;
 		// activePowerUp can still be set here, because StopGame cancels the pending StopPowerUp
 		// without running it.
-		gameHUD.ShowResultPopup(score, finalScore, caughtPowerUpCount, activePowerUp);
+		gameHUD.ShowResultPopup(score, shoeCaughtMissedRatio, caughtPowerUpCount, activePowerUp);
     }
     
     public void StopGame()
@@ -515,11 +515,11 @@ public class ShoeCatcherManager : MonoBehaviour
 		if (activePowerUp.type == MiniGamePowerUp.PowerUpType.WideBox) {
             wideBasket.gameObject.SetActive(false);
             normalBasket.gameObject.SetActive(true);
-            Vector3 wideScale = normalBasket.transform.localScale;
+            Vector3 normalScale = normalBasket.transform.localScale;
             // Only the normal basket is reset. The wide basket is hidden, and the next WideBox
             // sets its scale again.
-            wideScale.x = 1;
-            normalBasket.transform.localScale = wideScale;
+            normalScale.x = 1;
+            normalBasket.transform.localScale = normalScale;
 		} else if (activePowerUp.type == MiniGamePowerUp.PowerUpType.SlowDown) {
 			ChangeTimeScale(1.0f);
 			ChangeMusicFromSlowToFast();

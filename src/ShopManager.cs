@@ -199,24 +199,24 @@ public class ShopManager : MonoBehaviour {
 		{
 			if (nextLiveTimedEvent.IsTimedEventStoreOpenNow())
 			{
-				string key = Language.Get("CLOTHES_FOR_SALE_UNTIL");
+				string signText = Language.Get("CLOTHES_FOR_SALE_UNTIL");
 				System.TimeSpan timeSpanTillTimedEventCloses = nextLiveTimedEvent.TimeSpanTillTimedEventCloses();
 				// Replaces the "[%days]" placeholder in the localised text. The shadow label
 				// always gets the same text as the main label.
-				key = key.Replace("[%days]", UtilityFunctions.GetTimeAndUnitStringFromTimeSpan(timeSpanTillTimedEventCloses, false));
-				exclusiveTimeLabel.text = key;
+				signText = signText.Replace("[%days]", UtilityFunctions.GetTimeAndUnitStringFromTimeSpan(timeSpanTillTimedEventCloses, false));
+				exclusiveTimeLabel.text = signText;
 				exclusiveTimeLabel.Commit();
-				exclusiveTimeShadowLabel.text = key;
+				exclusiveTimeShadowLabel.text = signText;
 				exclusiveTimeShadowLabel.Commit();
 			}
 			else
 			{
-				string key = Language.Get("CLOTHES_FOR_SALE_IN");
-				System.TimeSpan timeSpanTillTimedEventCloses = nextLiveTimedEvent.TimeSpanTillTimedEventStoreOpen();
-				key = key.Replace("[%days]", UtilityFunctions.GetTimeAndUnitStringFromTimeSpan(timeSpanTillTimedEventCloses, false));
-				exclusiveTimeLabel.text = key;
+				string signText = Language.Get("CLOTHES_FOR_SALE_IN");
+				System.TimeSpan timeSpanTillTimedEventStoreOpen = nextLiveTimedEvent.TimeSpanTillTimedEventStoreOpen();
+				signText = signText.Replace("[%days]", UtilityFunctions.GetTimeAndUnitStringFromTimeSpan(timeSpanTillTimedEventStoreOpen, false));
+				exclusiveTimeLabel.text = signText;
 				exclusiveTimeLabel.Commit();
-				exclusiveTimeShadowLabel.text = key;
+				exclusiveTimeShadowLabel.text = signText;
 				exclusiveTimeShadowLabel.Commit();
 			}
 		}

@@ -84,40 +84,40 @@ public class SplashHUD : MonoBehaviour
 		// Screen y counts from the bottom, so 19/20 of the height puts the four buttons near the
 		// top at 1/8, 3/8, 5/8 and 7/8 of the width. A screen z of 0 maps correctly only with an
 		// orthographic main camera.
-		Vector2 bottomScreenPos;
+		Vector2 worldPos;
 		
 		// facebook button
-		bottomScreenPos = Camera.main.ScreenToWorldPoint(new Vector3((1.0f/8.0f)*Screen.width, (19.0f/20.0f)*Screen.height));
-		facebookButton.position = new Vector3(bottomScreenPos.x, bottomScreenPos.y, facebookButton.position.z);
+		worldPos = Camera.main.ScreenToWorldPoint(new Vector3((1.0f/8.0f)*Screen.width, (19.0f/20.0f)*Screen.height));
+		facebookButton.position = new Vector3(worldPos.x, worldPos.y, facebookButton.position.z);
 		
 		// more games
-		bottomScreenPos = Camera.main.ScreenToWorldPoint(new Vector3((3.0f/8.0f)*Screen.width, (19.0f/20.0f)*Screen.height));
-		moreGamesButton.position = new Vector3(bottomScreenPos.x, bottomScreenPos.y, moreGamesButton.position.z);
+		worldPos = Camera.main.ScreenToWorldPoint(new Vector3((3.0f/8.0f)*Screen.width, (19.0f/20.0f)*Screen.height));
+		moreGamesButton.position = new Vector3(worldPos.x, worldPos.y, moreGamesButton.position.z);
 		
 		// parents button
-		bottomScreenPos = Camera.main.ScreenToWorldPoint(new Vector3((5.0f/8.0f)*Screen.width, (19.0f/20.0f)*Screen.height));
-		parentsButton.position = new Vector3(bottomScreenPos.x, bottomScreenPos.y, parentsButton.position.z);
+		worldPos = Camera.main.ScreenToWorldPoint(new Vector3((5.0f/8.0f)*Screen.width, (19.0f/20.0f)*Screen.height));
+		parentsButton.position = new Vector3(worldPos.x, worldPos.y, parentsButton.position.z);
 	
 		// settings
-		bottomScreenPos = Camera.main.ScreenToWorldPoint(new Vector3((7.0f/8.0f)*Screen.width, (19.0f/20.0f)*Screen.height));
-		settingsButton.position = new Vector3(bottomScreenPos.x, bottomScreenPos.y, settingsButton.position.z);
+		worldPos = Camera.main.ScreenToWorldPoint(new Vector3((7.0f/8.0f)*Screen.width, (19.0f/20.0f)*Screen.height));
+		settingsButton.position = new Vector3(worldPos.x, worldPos.y, settingsButton.position.z);
 		
 		// continue button - same x y as new game button
-		bottomScreenPos = Camera.main.ScreenToWorldPoint(new Vector3((1.0f/2.0f)*Screen.width, 0.43f*Screen.height));
+		worldPos = Camera.main.ScreenToWorldPoint(new Vector3((1.0f/2.0f)*Screen.width, 0.43f*Screen.height));
 		// Continue and new game share one spot. Setup makes sure only one of them is active.
-		continueButton.transform.position = new Vector3(bottomScreenPos.x, bottomScreenPos.y, continueButton.transform.position.z);
+		continueButton.transform.position = new Vector3(worldPos.x, worldPos.y, continueButton.transform.position.z);
 		
 		// new game button
-		bottomScreenPos = Camera.main.ScreenToWorldPoint(new Vector3((1.0f/2.0f)*Screen.width, 0.43f*Screen.height));
-		newGameButton.transform.position = new Vector3(bottomScreenPos.x, bottomScreenPos.y, newGameButton.transform.position.z);
+		worldPos = Camera.main.ScreenToWorldPoint(new Vector3((1.0f/2.0f)*Screen.width, 0.43f*Screen.height));
+		newGameButton.transform.position = new Vector3(worldPos.x, worldPos.y, newGameButton.transform.position.z);
 
 		// current profile textmesh
-		bottomScreenPos = Camera.main.ScreenToWorldPoint(new Vector3((1.0f/2.0f)*Screen.width, 0.24f*Screen.height));
-		currentProfileTextMesh.transform.position = new Vector3(bottomScreenPos.x, bottomScreenPos.y, currentProfileTextMesh.transform.position.z);
+		worldPos = Camera.main.ScreenToWorldPoint(new Vector3((1.0f/2.0f)*Screen.width, 0.24f*Screen.height));
+		currentProfileTextMesh.transform.position = new Vector3(worldPos.x, worldPos.y, currentProfileTextMesh.transform.position.z);
 		
 		// change profile - below the current profile textmesh
-		bottomScreenPos = Camera.main.ScreenToWorldPoint(new Vector3((1.0f/2.0f)*Screen.width, 0.14f*Screen.height));
-		changeProfileButton.transform.position = new Vector3(bottomScreenPos.x, bottomScreenPos.y, changeProfileButton.transform.position.z);
+		worldPos = Camera.main.ScreenToWorldPoint(new Vector3((1.0f/2.0f)*Screen.width, 0.14f*Screen.height));
+		changeProfileButton.transform.position = new Vector3(worldPos.x, worldPos.y, changeProfileButton.transform.position.z);
 	}
 
 	private void ScaleForDevice()

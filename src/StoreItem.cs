@@ -156,8 +156,8 @@ public class StoreItem : MonoBehaviour {
 					dresscode.transform.localPosition = new Vector3(spreadPos.y,spreadPos.x,0f);
 					dresscode.transform.localScale = new Vector3(0.9f,0.9f,1f);
 					
-					DressCodeIcon dress = dresscode.GetComponent<DressCodeIcon>();
-					dress.SetupForItemTag(iTag,false);
+					DressCodeIcon dressCodeIcon = dresscode.GetComponent<DressCodeIcon>();
+					dressCodeIcon.SetupForItemTag(iTag,false);
 					curIndex++;
 				}
 			}
@@ -598,17 +598,17 @@ public class StoreItem : MonoBehaviour {
 		Vector2 spriteOffset = myItem.GetWardrobeScaledOffset();
 		// The burst is offset by the item's wardrobe offset and drawn at world z 50.
 		Vector3 particleEffectPosition = new Vector3(itemSprite.transform.position.x - spriteOffset.x, itemSprite.transform.position.y - spriteOffset.y, 50f);
-		ParticleSystem tmp = (ParticleSystem) Instantiate (burstParticleSystemPrefab, particleEffectPosition, Quaternion.identity);
-		Destroy (tmp.gameObject, 1.5f);
+		ParticleSystem burstParticles = (ParticleSystem) Instantiate (burstParticleSystemPrefab, particleEffectPosition, Quaternion.identity);
+		Destroy (burstParticles.gameObject, 1.5f);
 		return;
 	}
 	private void PlayTrailParticleEffect(GameObject objectToFollow){
 		Vector2 spriteOffset = myItem.GetWardrobeScaledOffset();
 		Vector3 particleEffectPosition = new Vector3(objectToFollow.transform.position.x - spriteOffset.x, objectToFollow.transform.position.y - spriteOffset.y, 50f);
-		ParticleSystem tmp = (ParticleSystem) Instantiate (trailParticleSystemPrefab, particleEffectPosition, Quaternion.identity);
+		ParticleSystem trailParticles = (ParticleSystem) Instantiate (trailParticleSystemPrefab, particleEffectPosition, Quaternion.identity);
 		// Parented to the flying copy, so the trail follows it and goes when the copy is
 		// destroyed.
-		tmp.transform.parent = objectToFollow.transform;
+		trailParticles.transform.parent = objectToFollow.transform;
 		return;
 	}
 	

@@ -50,19 +50,19 @@ public class TimedEventPopup : MonoBehaviour
         titleLabel.text = eventTask.GetInviteTitle();
         titleLabel.Commit();
 
-        System.TimeSpan ts1 = eventTask.TimeSpanTillTimedEventLive();
-        string s1 = Language.Get("BILLBOARD_HAPPENING_IN");
+        System.TimeSpan timeTillLive = eventTask.TimeSpanTillTimedEventLive();
+        string happeningInText = Language.Get("BILLBOARD_HAPPENING_IN");
         // Placeholders missing from the localised string are left as they are, and the text is
         // otherwise unchanged.
-        s1 = s1.Replace("[%eventname]", eventTask.GetInviteTitle());
-        s1 = s1.Replace("[%days]", UtilityFunctions.GetTimeAndUnitStringFromTimeSpan(ts1, false));
-        text1Label.text = s1;        
+        happeningInText = happeningInText.Replace("[%eventname]", eventTask.GetInviteTitle());
+        happeningInText = happeningInText.Replace("[%days]", UtilityFunctions.GetTimeAndUnitStringFromTimeSpan(timeTillLive, false));
+        text1Label.text = happeningInText;        
         text1Label.Commit();
 
-        System.TimeSpan ts2 = eventTask.TimeSpanTillTimedEventStoreOpen();
-        string s2 = Language.Get ("BILLBOARD_EX_STORE_OPEN_IN");
-        s2 = s2.Replace("[%days]", UtilityFunctions.GetTimeAndUnitStringFromTimeSpan(ts2, false));
-        text2Label.text = s2;        
+        System.TimeSpan timeTillStoreOpen = eventTask.TimeSpanTillTimedEventStoreOpen();
+        string storeOpenInText = Language.Get ("BILLBOARD_EX_STORE_OPEN_IN");
+        storeOpenInText = storeOpenInText.Replace("[%days]", UtilityFunctions.GetTimeAndUnitStringFromTimeSpan(timeTillStoreOpen, false));
+        text2Label.text = storeOpenInText;        
         text2Label.Commit();
     }
 
@@ -83,11 +83,11 @@ public class TimedEventPopup : MonoBehaviour
         titleLabel.text = eventTask.GetInviteTitle();
         titleLabel.Commit();
 
-        System.TimeSpan ts1 = eventTask.TimeSpanTillTimedEventLive();
-        string s1 = Language.Get("BILLBOARD_HAPPENING_IN");
-        s1 = s1.Replace("[%eventname]", eventTask.GetInviteTitle());
-        s1 = s1.Replace("[%days]", UtilityFunctions.GetTimeAndUnitStringFromTimeSpan(ts1, false));
-        text1Label.text = s1;        
+        System.TimeSpan timeTillLive = eventTask.TimeSpanTillTimedEventLive();
+        string happeningInText = Language.Get("BILLBOARD_HAPPENING_IN");
+        happeningInText = happeningInText.Replace("[%eventname]", eventTask.GetInviteTitle());
+        happeningInText = happeningInText.Replace("[%days]", UtilityFunctions.GetTimeAndUnitStringFromTimeSpan(timeTillLive, false));
+        text1Label.text = happeningInText;        
         text1Label.Commit();
         
         text2Label.text = Language.Get ("TIMED_EVENT_SHOP_NOW");

@@ -37,13 +37,13 @@ public class TutorialPopup : MonoBehaviour
 			tutorialTextLabel.text = Language.Get("MiniGame_Store_Popup_Text");
 			
 		}else if(TutorialModule.Instance().currentTutorialStage == TutorialModule.TutorialStage.Laundry_Wardrobe_Popup){
-			string str = Language.Get("Laundry_Wardrobe_Popup_Text");			
+			string popupText = Language.Get("Laundry_Wardrobe_Popup_Text");			
 			// Replaces the [%time] placeholder with WardrobeDresser's laundryPopupTime.
 			string time = UtilityFunctions.GetTimeAndUnitStringFromTimeSpan(WardrobeDresser.Instance.laundryPopupTime, true);
-			str = str.Replace("[%time]", time);	
+			popupText = popupText.Replace("[%time]", time);	
 
 			tutorialTitleLabel.text = string.Empty;
-			tutorialTextLabel.text = str;
+			tutorialTextLabel.text = popupText;
 		}
 		
 		tutorialTitleLabel.Commit();

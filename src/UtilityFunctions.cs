@@ -333,9 +333,9 @@ public class UtilityFunctions : MonoBehaviour
     {
         // Seconds modulo 1,000,000 give IDs from 0 to 999999. Two calls in the same second get the
         // same ID, and the values repeat about every 11.6 days.
-        long longValue = GetSecondsSinceEpoch();
-        int secondsSinceEpoch = (int)(longValue % 1000000);
-        return secondsSinceEpoch;
+        long secondsSinceEpoch = GetSecondsSinceEpoch();
+        int notificationID = (int)(secondsSinceEpoch % 1000000);
+        return notificationID;
     }
 
     public static int ScheduleNotificationDate(string body, string action, DateTime date, int idNum)

@@ -165,7 +165,7 @@ public class VIPBillboardMgr : MonoBehaviour
 			// Half-width of the calendar icon. The icon's centre sits this far past the end of
 			// preText, the amount is centred on the icon, and postText starts at the icon's right
 			// edge.
-			float calendar			= calendarIcon1.GetBounds().extents.x;
+			float calendarHalfWidth	= calendarIcon1.GetBounds().extents.x;
 			
 			float yPos = preText1TextMesh.transform.localPosition.y;
 			float zPos = preText1TextMesh.transform.localPosition.z;
@@ -173,9 +173,9 @@ public class VIPBillboardMgr : MonoBehaviour
 			preText1TextMesh.transform.localPosition = new Vector3(-totalTextWidth, yPos, zPos);
 			// The icon is lifted slightly and given a small z offset so that it and the amount
 			// drawn over it do not share one depth.
-			calendarIcon1.transform.localPosition = new Vector3(preText1TextMesh.transform.localPosition.x + preTextWidth + calendar, yPos+0.02f, zPos+0.0005f);
+			calendarIcon1.transform.localPosition = new Vector3(preText1TextMesh.transform.localPosition.x + preTextWidth + calendarHalfWidth, yPos+0.02f, zPos+0.0005f);
 			amount1TextMesh.transform.localPosition = new Vector3(calendarIcon1.transform.localPosition.x, yPos, zPos);
-			postText1TextMesh.transform.localPosition = new Vector3(calendarIcon1.transform.localPosition.x + calendar, yPos, zPos);
+			postText1TextMesh.transform.localPosition = new Vector3(calendarIcon1.transform.localPosition.x + calendarHalfWidth, yPos, zPos);
 			endText1TextMesh.transform.localPosition = new Vector3(postText1TextMesh.transform.localPosition.x + postTextWidth, yPos, zPos);
 			
 			// resize amount based on length of counter
@@ -264,15 +264,15 @@ public class VIPBillboardMgr : MonoBehaviour
 			float postTextWidth 	= postText2TextMesh.GetMeshDimensionsForString(postText2TextMesh.text).x;
 			float endTextWidth 		= endText2TextMesh.GetMeshDimensionsForString(endText2TextMesh.text).x;
 			float totalTextWidth 	= (preTextWidth + amountTextWidth + postTextWidth + endTextWidth) / 2f;
-			float calendar			= calendarIcon2.GetBounds().extents.x;
+			float calendarHalfWidth	= calendarIcon2.GetBounds().extents.x;
 			
 			float yPos = preText2TextMesh.transform.localPosition.y;
 			float zPos = preText2TextMesh.transform.localPosition.z;
 			
 			preText2TextMesh.transform.localPosition = new Vector3(-totalTextWidth, yPos, zPos);
-			calendarIcon2.transform.localPosition = new Vector3(preText2TextMesh.transform.localPosition.x + preTextWidth + calendar, yPos+0.02f, zPos+0.0005f);
+			calendarIcon2.transform.localPosition = new Vector3(preText2TextMesh.transform.localPosition.x + preTextWidth + calendarHalfWidth, yPos+0.02f, zPos+0.0005f);
 			amount2TextMesh.transform.localPosition = new Vector3(calendarIcon2.transform.localPosition.x, yPos, zPos);
-			postText2TextMesh.transform.localPosition = new Vector3(calendarIcon2.transform.localPosition.x + calendar, yPos, zPos);
+			postText2TextMesh.transform.localPosition = new Vector3(calendarIcon2.transform.localPosition.x + calendarHalfWidth, yPos, zPos);
 			endText2TextMesh.transform.localPosition = new Vector3(postText2TextMesh.transform.localPosition.x + postTextWidth, yPos, zPos);
 			
 			// resize amount based on length of counter

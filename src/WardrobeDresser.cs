@@ -107,7 +107,7 @@ public class WardrobeDresser : MonoBehaviour
         MakeCategoryButtons(cupboard);
         RaiseLookingAtItemBar(false);
 
-        float startYPos = currentCupboard.lastScrollPos;
+        float startScrollPos = currentCupboard.lastScrollPos;
         int startCategoryIndex = currentCupboard.lastCupboardCategoryIndex;
 
         // In these item-highlight stages, the cupboard opens on the tutorial item's category
@@ -129,7 +129,7 @@ public class WardrobeDresser : MonoBehaviour
             tutorialHighlight.StartWithCircleRadius(30f, pantsTabTutorialMarker);
             tutorialHighlight.transform.parent = transform.parent;
         }
-        ChangeCategory(startCategoryIndex, startYPos);
+        ChangeCategory(startCategoryIndex, startScrollPos);
         // Taps on the selection area are ignored for 0.4 s after opening. HideCupboard clears the
         // flag again.
         Invoke("CanAllowTapSelectItem", 0.4f);
@@ -463,10 +463,10 @@ public class WardrobeDresser : MonoBehaviour
                     GameObject newIconObject = Instantiate(this.dressCodeIconPrefab) as GameObject;
                     newIconObject.name = "Icon_" + itemTag;
                     newIconObject.transform.parent = this.dressCodeIconHolder;
-                    // Despite its name, this value is used as x. Unknown tags are skipped without
-                    // advancing counter, so shown icons sit at 0, 60, 120 and so on.
-                    int yPos = counter * 60;
-                    newIconObject.transform.localPosition = new Vector3(yPos, 0f, -1f);
+                    // Unknown tags are skipped without advancing counter, so shown icons sit at 0,
+                    // 60, 120 and so on.
+                    int xPos = counter * 60;
+                    newIconObject.transform.localPosition = new Vector3(xPos, 0f, -1f);
                     newIconObject.transform.localScale = new Vector3(0.9f, 0.9f, 1f);
                 
                 

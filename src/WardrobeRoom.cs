@@ -269,7 +269,7 @@ public class WardrobeRoom : MonoBehaviour
                 if (item.itemShop == shop)
                 {
                     // Create shopping item object
-                    Cupboard.CupboardType cupboard = WorldModule.Instance().GetCupboardForCategory(item.cupboardCategory).cupboardType;
+                    Cupboard.CupboardType cupboardType = WorldModule.Instance().GetCupboardForCategory(item.cupboardCategory).cupboardType;
                     GameObject itemObject = Instantiate(shoppingItemPrefab) as GameObject;
                     itemObject.transform.parent = bagObj.transform;
                     itemObject.name = item.itemName;
@@ -288,7 +288,7 @@ public class WardrobeRoom : MonoBehaviour
                     }
                     else
                     {
-                        cupboardPosition = GetCupboardPositionForCupboardType(cupboard);
+                        cupboardPosition = GetCupboardPositionForCupboardType(cupboardType);
                     }
 
                     itemFlyer.SetupForItem(item, cupboardPosition);
