@@ -171,9 +171,9 @@ public class CarouselDragMenu : MonoBehaviour
 		delegateObject.SendMessage("CarouselMoves", newXpos, SendMessageOptions.DontRequireReceiver);
 	}
 	
-	public void SetupSnapVariables(float distPerPage, int num)
+	public void SetupSnapVariables(float distPerPage, int slots)
 	{
-		// num is not stored, so snapping has no page limit here.
+		// slots is not stored, so snapping has no page limit here.
 		distancePerPage = distPerPage;
 	}
 	

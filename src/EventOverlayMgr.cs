@@ -213,7 +213,7 @@ public class EventOverlayMgr : MonoBehaviour {
         }
     }
 
-    public void ShowEventNotWearingEnoughPopop() {
+    public void ShowEventNotWearingEnoughPopup() {
 
         WorldModule.Instance().currentHUDManager.SetIsShowingPopup(true, myNotWearingEnoughPopup.gameObject);
 

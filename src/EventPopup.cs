@@ -257,7 +257,7 @@ public class EventPopup : MonoBehaviour {
             SendMessageUpwards("HideEventPopup");
 
             // show not wearing enough popup
-            WorldModule.Instance().currentHUDManager.ShowEventNotWearingEnoughPopop();
+            WorldModule.Instance().currentHUDManager.ShowEventNotWearingEnoughPopup();
 
             return;
         } else {

@@ -217,7 +217,7 @@ public class EventTab : MonoBehaviour {
         if (!wearingEnough) {
 
             // pop up not wearing enough popup!
-            WorldModule.Instance().currentHUDManager.ShowEventNotWearingEnoughPopop();
+            WorldModule.Instance().currentHUDManager.ShowEventNotWearingEnoughPopup();
 
             return;
 

@@ -593,10 +593,10 @@ public class EventTask : ScriptableObject
     }
 
     /// <summary>
-    /// Returns the matching events themselves, not a count, including the caller's own event if it
-    /// is in the list. Every element must be an EventTask, or the foreach cast throws.
+    /// Returns the matching events, including the caller's own event if it is in the list. Every
+    /// element must be an EventTask, or the foreach cast throws.
     /// </summary>
-    public static ArrayList GetNumOtherEventsInLocation(EventTaskLocation location, ArrayList activeEvents)
+    public static ArrayList GetEventsInLocation(EventTaskLocation location, ArrayList activeEvents)
     {
         ArrayList returnEvents = new ArrayList();
         foreach (EventTask e in activeEvents)

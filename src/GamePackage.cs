@@ -150,7 +150,7 @@ public class GamePackage
 				foreach(Item.ItemTag tag in item.itemTags)
 				{
 					ItemTagData tagData = FindTagDataForTag(tag);
-					tagData.IsInUnlockedShop();
+					tagData.MarkInUnlockedShop();
 				}
 			}
 		}		

@@ -38,12 +38,12 @@ public class ItemTagData{
 		}
 	}
 	
-	public void IsInUnlockedShop(){
+	public void MarkInUnlockedShop(){
 		isInUnlockedShop = true;
 	}
 	
 	/// <summary>
-	/// True only after a count above zero and a call to IsInUnlockedShop.
+	/// True only after a count above zero and a call to MarkInUnlockedShop.
 	/// </summary>
 	public bool IsAllowedTag(){
 		bool canAdd = isAnExistingTagInTheGame && isInUnlockedShop;

@@ -214,7 +214,7 @@ public class MapScreenMgr : MonoBehaviour {
             
             // Events sharing a location are laid out as one group. The others are removed from
             // eventTasks so the outer loop does not start another group for them.
-            ArrayList locationEvents = EventTask.GetNumOtherEventsInLocation(eventTask.location, eventTasks);
+            ArrayList locationEvents = EventTask.GetEventsInLocation(eventTask.location, eventTasks);
                         
             int maxEvents = locationEvents.Count;
             

@@ -32,7 +32,7 @@ public class PlayerModule
 	
 	//States
 	public bool hidingEventTabs;
-	public Cupboard.CupboardCategory[] lastWardrobeCategpry{get;private set;}
+	public Cupboard.CupboardCategory[] lastWardrobeCategory{get;private set;}
 	public float lastWardrobePos{get;private set;}
 	public bool justMadePhoto{get;private set;}
 	public bool[] dailyRewardsReceivedArray{get;private set;}
@@ -59,7 +59,7 @@ public class PlayerModule
 	public int shownAllEventsPopup {get; private set;}
 	public float positionOnStreet;
 	public bool forceShowAllEventsDonePopup;
-	public bool quitAfterEventsCompleteCount {get; private set;}
+	public bool quitAfterEventsComplete {get; private set;}
 	public int boughtItemsNeededForEventsTutorial { get; private set; }
 	public PlayerModule ()
 	{
@@ -266,7 +266,7 @@ public class PlayerModule
 		ticksSinceShowedTutorialTabSwipe = 0;
 		
 		shownAllEventsPopup = SaveModule.LoadShownAllEventsPopup();
-		quitAfterEventsCompleteCount = SaveModule.LoadQuitAfterAllEvents();
+		quitAfterEventsComplete = SaveModule.LoadQuitAfterAllEvents();
 		forceShowAllEventsDonePopup = false;
 		
 		positionOnStreet = 19f;
@@ -970,7 +970,7 @@ public class PlayerModule
 		//HudManager checks regardless of this flag in case of re-load
 		if (WorldModule.Instance().CheckAllEventsDone())
 		{
-			quitAfterEventsCompleteCount = true;
+			quitAfterEventsComplete = true;
 			
 			NavModule.Instance().sceneChangesAfterEventsComplete = 0;
 			SaveModule.SaveQuitAfterAllEvents();
@@ -1849,7 +1849,7 @@ public class PlayerModule
 	
 	public void CheckShowAllEventsDone()
 	{
-		Debug.Log ("CheckShowAllEventsDone (forceon?" + forceShowAllEventsDonePopup + ", shownAllEventsPopup " + shownAllEventsPopup +", playDay:" + playDay +", quitAfterEventsCompleteCount: " + quitAfterEventsCompleteCount+")");
+		Debug.Log ("CheckShowAllEventsDone (forceon?" + forceShowAllEventsDonePopup + ", shownAllEventsPopup " + shownAllEventsPopup +", playDay:" + playDay +", quitAfterEventsComplete: " + quitAfterEventsComplete+")");
 		
 		if (!WorldModule.Instance().CheckAllEventsDone())
 		{
@@ -1879,7 +1879,7 @@ public class PlayerModule
 		
 		//Still in batch, play loop was complete but user didn't quit app/return to folder
 		//(or it's day-merged game pack and now it's their next day)
-		if (quitAfterEventsCompleteCount)
+		if (quitAfterEventsComplete)
 		{
 			forceShowAllEventsDonePopup = false;
 			
@@ -1892,7 +1892,7 @@ public class PlayerModule
 
 	public void RegisterDidntQuitAfterEventsComplete()
 	{
-		quitAfterEventsCompleteCount = false;
+		quitAfterEventsComplete = false;
 		SaveModule.SaveQuitAfterAllEvents();
 	}
 	

@@ -630,7 +630,7 @@ public class SaveModule {
 	
 	public static void SaveQuitAfterAllEvents()
 	{
-		ES2.Save(PlayerModule.Instance().quitAfterEventsCompleteCount, GetCurrentPlayerTagPath(quitAfterAllEventsTag));
+		ES2.Save(PlayerModule.Instance().quitAfterEventsComplete, GetCurrentPlayerTagPath(quitAfterAllEventsTag));
 	}
 	
 	public static bool LoadQuitAfterAllEvents()

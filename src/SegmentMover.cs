@@ -11,15 +11,14 @@ public class SegmentMover : MonoBehaviour {
 	public StreetBuilder streetBuilder;
 	
 	
-	private Transform myTransform;
+	private Transform cameraTransform;
 	private float currentPos;
 	private float switchRightPos;
 	private float switchLeftPos;
 	
 	void Start ()
 	{
-		// myTransform is the street camera's transform, not this object's.
-		myTransform = streetCamera.gameObject.transform;
+		cameraTransform = streetCamera.gameObject.transform;
 		
 		switchRightPos = 19.5f;
 		switchLeftPos = -19.5f;
@@ -90,7 +89,7 @@ public class SegmentMover : MonoBehaviour {
 	
 	float GetCurrentPosition()
 	{
-		return myTransform.localPosition.x;
+		return cameraTransform.localPosition.x;
 	}
 	
 	void SetSavePos()

@@ -554,7 +554,7 @@ public class SharedHUDManager : MonoBehaviour
 		backButton.gameObject.SetActive(false);
 	}
 	
-	public void ShowForReakingPhoto()
+	public void ShowForTakingPhoto()
 	{
 		if(NavModule.Instance().currentScene == NavModule.SceneType.Wardrobe)
 		{
@@ -643,9 +643,9 @@ public class SharedHUDManager : MonoBehaviour
 	}
 	
     // if too many stars
-	public void ShowEventNotWearingEnoughPopop()
+	public void ShowEventNotWearingEnoughPopup()
 	{
-		eventOverlayMgr.ShowEventNotWearingEnoughPopop();
+		eventOverlayMgr.ShowEventNotWearingEnoughPopup();
 	}
 	
 	public void ShowAllEventsDonePopup()

@@ -238,9 +238,9 @@ public class ShoeCatcherManager : MonoBehaviour
 		wideBasketFront.renderer.material = basketRegularMaterialWide;
     }
     
-    private void UpdateScore(int newScore)
+    private void UpdateScore(int scoreChange)
     {
-        score = score + newScore;
+        score = score + scoreChange;
         // No negative score
 		if (score < 0)
 			score = 0;

@@ -424,7 +424,7 @@ public class WardrobeRoom : MonoBehaviour
     public void RetakePhoto()
     {
         WorldModule.Instance().currentHUDManager.SetIsShowingPopup(false);
-        WorldModule.Instance().currentHUDManager.ShowForReakingPhoto();
+        WorldModule.Instance().currentHUDManager.ShowForTakingPhoto();
 
         photoCompletePopup.gameObject.SetActive(false);
         screenshotTaker.AllowPhoto(true);

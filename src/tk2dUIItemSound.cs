@@ -21,7 +21,7 @@ public class tk2dUIItemSound : MonoBehaviour {
 		uiItem.OnUp += OnButtonUp;
 		// OnRelease plays the release sound; OnClick plays the clicked sound only when a click
 		// completes.
-		uiItem.OnRelease += OnButtonPressed;
+		uiItem.OnRelease += OnButtonReleased;
 		uiItem.OnClick += OnButtonClicked;
 	}
 
@@ -44,7 +44,7 @@ public class tk2dUIItemSound : MonoBehaviour {
 		}
 	}
 	
-	void OnButtonPressed() {
+	void OnButtonReleased() {
 		if (!uiItem.enabled) return;
 		
 		//Play the given sound effect.
